@@ -1,0 +1,15 @@
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+
+namespace jalvibex.Client.Pages
+{
+    [Route("/frmDataCoreCockpitEdit")]
+    public class FrmDataCoreCockpitEdit : ComponentBase
+    {
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
+        {
+            // Page with only a static heading and no data loading.
+            builder.AddMarkupContent(0, "<h3>Wykonanie edycja</h3>");
+        }
+    }
+}
