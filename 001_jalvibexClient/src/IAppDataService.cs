@@ -17,6 +17,7 @@ public interface IAppDataService
     /// Raised when the app bar text changes so layout components can redraw.
     /// </summary>
     public event Action<String> OnSetAppBarText;
+    Task SetAppBarText(string pText);
     public Task GetUserContexts(HttpClient pHttpClient);
     /// <summary>
     /// Returns a cached list; it can be empty when loading failed.

@@ -419,7 +419,7 @@ namespace jalvibex.Client.FrameWork
             }
         }
 
-        public void FrmAddGridColumn(string pField, string pTitle, enumFieldStyle pStyle, bool pIsCellStyleFunc = false, string? pCode = null, bool pFilterable = false)
+        public void FrmAddGridColumn(string pField, string pTitle, enumFieldStyle pStyle = enumFieldStyle.eText, bool pIsCellStyleFunc = false, string? pCode = null, bool pFilterable = false)
         {
             try
             {

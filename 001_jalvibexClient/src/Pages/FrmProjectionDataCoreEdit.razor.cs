@@ -69,12 +69,12 @@ namespace jalvibex.Client.Pages
                 FrmAddGridColumn("", "", enumFieldStyle.eDividerColumn);
 
                 FrmAddGridColumn("PY", "Cel roczny", enumFieldStyle.eNumber);
-                FrmAddGridColumn("", "", enumFieldStyle.eIcon, pSource: "PY4_ICON");
+                FrmAddGridColumn("", "", enumFieldStyle.eIcon, pCode: "PY4_ICON");
                 // Non-breaking spaces give the PY4 column a blank header that still holds width.
                 FrmAddGridColumn("PY4", "\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0", enumFieldStyle.eNumber4);
 
                 FrmAddGridColumn("PY12", "Cel narastająco", enumFieldStyle.eNumber);
-                FrmAddGridColumn("", "", enumFieldStyle.eIcon, pSource: "PY12NP_ICON");
+                FrmAddGridColumn("", "", enumFieldStyle.eIcon, pCode: "PY12NP_ICON");
                 FrmAddGridColumn("PY12NP", "", enumFieldStyle.eNumber4);
                 FrmAddGridColumn("PY12N", "Narastająco średnia", enumFieldStyle.eNumber);
 

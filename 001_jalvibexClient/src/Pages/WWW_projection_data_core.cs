@@ -1,6 +1,5 @@
 using jalvibex.Client.FrameWork;
 using jalvibex.Client.Pages;
-using jalvibex.Client.Services;
 using jalvibex.Extensions;
 using dto;
 using Microsoft.AspNetCore.Components;
@@ -51,7 +50,7 @@ namespace jalvibex.Client.Pages
                                             __builder3.AddComponentParameter(20, "Label", "Poziom");
                                             __builder3.AddComponentParameter(21, "ListClass", "custom-select-list-item");
                                             __builder3.AddComponentParameter(22, "Value", mMenuLabel);
-                                            __builder3.AddComponentParameter(23, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, __value => mMenuLabel = __value, mMenuLabel));
+                                            __builder3.AddComponentParameter(23, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.CreateInferred(this, __value => mMenuLabel = __value, mMenuLabel));
                                             __builder3.CloseComponent();
                                         }
                                     }));
@@ -84,7 +83,7 @@ namespace jalvibex.Client.Pages
                                     __builder2.AddComponentParameter(37, "SelectedValuesChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<IEnumerable<string>>(this, args => OnSelectedValuesChanged(args, "Filter_selectWidok")));
                                     __builder2.AddComponentParameter(38, "ListClass", "custom-select-list-item");
                                     __builder2.AddComponentParameter(39, "Value", mFilter_selectWidok);
-                                    __builder2.AddComponentParameter(40, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, __value => mFilter_selectWidok = __value, mFilter_selectWidok));
+                                    __builder2.AddComponentParameter(40, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.CreateInferred(this, __value => mFilter_selectWidok = __value, mFilter_selectWidok));
                                     __builder2.AddAttribute(41, "ChildContent", (RenderFragment) ((__builder3) =>
                                     {
                                         { /// MudBlazor.MudSelectItem
@@ -147,7 +146,7 @@ namespace jalvibex.Client.Pages
 
                                     __builder2.AddComponentParameter(70, "ListClass", "custom-select-list-item");
                                     __builder2.AddComponentParameter(71, "Value", mFilter_selectGrupowanie);
-                                    __builder2.AddComponentParameter(72, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, __value => mFilter_selectGrupowanie = __value, mFilter_selectGrupowanie));
+                                    __builder2.AddComponentParameter(72, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.CreateInferred(this, __value => mFilter_selectGrupowanie = __value, mFilter_selectGrupowanie));
                                     __builder2.AddAttribute(73, "ChildContent", (RenderFragment) ((__builder3) =>
                                     {
                                         { /// MudBlazor.MudSelectItem
@@ -179,7 +178,7 @@ namespace jalvibex.Client.Pages
                                     __builder2.AddComponentParameter(86, "SelectedValuesChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<IEnumerable<string>>(this, args => OnSelectedValuesChanged(args, "Filter_selectKontener")));
                                     __builder2.AddComponentParameter(87, "ListClass", "custom-select-list-item");
                                     __builder2.AddComponentParameter(88, "Value", mFilter_selectKontener);
-                                    __builder2.AddComponentParameter(89, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, __value => mFilter_selectKontener = __value, mFilter_selectKontener));
+                                    __builder2.AddComponentParameter(89, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.CreateInferred(this, __value => mFilter_selectKontener = __value, mFilter_selectKontener));
                                     __builder2.AddAttribute(90, "ChildContent", (RenderFragment) ((__builder3) =>
                                     {
                                         { /// MudBlazor.MudSelectItem
@@ -212,7 +211,7 @@ namespace jalvibex.Client.Pages
                                     __builder2.AddComponentParameter(102, "SelectedValuesChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<IEnumerable<string>>(this, args => OnSelectedValuesChanged(args, "Filter_selectKwartaly")));
                                     __builder2.AddComponentParameter(103, "ListClass", "custom-select-list-item");
                                     __builder2.AddComponentParameter(104, "Value", mFilter_selectKwartaly);
-                                    __builder2.AddComponentParameter(105, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, __value => mFilter_selectKwartaly = __value, mFilter_selectKwartaly));
+                                    __builder2.AddComponentParameter(105, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.CreateInferred(this, __value => mFilter_selectKwartaly = __value, mFilter_selectKwartaly));
                                     __builder2.AddAttribute(106, "ChildContent", (RenderFragment) ((__builder3) =>
                                     {
                                         { /// MudBlazor.MudSelectItem
@@ -275,7 +274,7 @@ namespace jalvibex.Client.Pages
                                     
                                     __builder2.AddComponentParameter(135, "ListClass", "custom-select-list-item");
                                     __builder2.AddComponentParameter(136, "Value", mFilter_selectWarstwy);
-                                    __builder2.AddComponentParameter(137, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, __value => mFilter_selectWarstwy = __value, mFilter_selectWarstwy));
+                                    __builder2.AddComponentParameter(137, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.CreateInferred(this, __value => mFilter_selectWarstwy = __value, mFilter_selectWarstwy));
                                     __builder2.AddAttribute(138, "ChildContent", (RenderFragment) ((__builder3) =>
                                     {
                                         { /// MudBlazor.MudSelectItem

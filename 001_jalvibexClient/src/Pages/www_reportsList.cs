@@ -3,7 +3,6 @@ using System.Net.Http.Json;
 using System.Threading.Tasks;
 using System.Transactions;
 using dto;
-using Header;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Forms;
@@ -51,7 +50,7 @@ public class WWW_reportsList : FrmDoc {
     private void Menu() {
 
         // dodaj menu
-        FrmAddTreeItem(mMenuParentCode: "", mMenuCode: "DATA_MONTH_REPORT", mMenuName: "Sprawozdania");
+        FrmAddTreeItem("", "DATA_MONTH_REPORT", "Sprawozdania");
 
         string myValue = "DATA_MONTH_REPORT";
 
@@ -61,7 +60,7 @@ public class WWW_reportsList : FrmDoc {
         if (Id == 2) myValue = "DATA_MONTH_EXECUTION";
         if (Id == 3) myValue = "DATA_MONTH_REPORT";
         
-        TreeViewSelect(pSelectedValueCode: myValue);
+        TreeViewSelect(myValue);
 
     } // Menu
 
@@ -71,23 +70,23 @@ public class WWW_reportsList : FrmDoc {
    // Columns, filters and settings are registered only for the report node, so other selected
    // codes show no grid definition from this page.
    if (pTreeCode == "DATA_MONTH_REPORT") {
-      FrmAddGridColumn(mFieldName: "DATE_YEAR", mFieldCaption: "Rok", mType: enumFieldStyle.eText, mIsRequired: false, mDictionary: null, true);
-      FrmAddGridColumn(mFieldName: "DATE_YEAR_VER", mFieldCaption: "Wersja", mType: enumFieldStyle.eText, mIsRequired: false, mDictionary: null, false);
-      FrmAddGridColumn(mFieldName: "NAME_F", mFieldCaption: "Nazwa", mType: enumFieldStyle.eText, mIsRequired: false, mDictionary: null, false);
-      FrmAddGridColumn(mFieldName: "F_ACTIVE", mFieldCaption: "Aktywny", mType: enumFieldStyle.eCheckbox, mIsRequired: false, mDictionary: null, false);
+      FrmAddGridColumn("DATE_YEAR", "Rok", enumFieldStyle.eText, false, null, true);
+      FrmAddGridColumn("DATE_YEAR_VER", "Wersja", enumFieldStyle.eText, false, null, false);
+      FrmAddGridColumn("NAME_F", "Nazwa", enumFieldStyle.eText, false, null, false);
+      FrmAddGridColumn("F_ACTIVE", "Aktywny", enumFieldStyle.eCheckbox, false, null, false);
 
-      FrmAddGridFilter(pCaption: "Nazwa1", pFieldName: "Nazwa1", pForce: false, pForceValue: "DATA_MONTH_SHOW");
+      FrmAddGridFilter("Nazwa1", "Nazwa1", enumFilterType.eTextContains, false, "DATA_MONTH_SHOW");
       // The active filter is forced on, so the list opens with only active reports unless the user
       // clears it.
-      FrmAddGridFilter(pCaption: "Aktywny",pFieldName: "F_ACTIVE", pType: enumFilterType.fCheckBox, pForce: true, pForceValue: true.ToString());
+      FrmAddGridFilter("Aktywny", "F_ACTIVE", enumFilterType.fCheckBox, true, true.ToString());
       // The year filter defaults to the current local year, e.g. 2025 when opened in any month of
       // that year.
-      FrmAddGridFilter(pCaption: "Rok",pFieldName: "DataYears", pType: enumFilterType.fSelectInt, pForce: true, pForceValue: DateTime.Now.Year.ToString());
+      FrmAddGridFilter("Rok", "DataYears", enumFilterType.fSelectInt, true, DateTime.Now.Year.ToString());
 
 
       // New rows may be added but not edited or deleted from the grid; the tree code doubles as
       // the table template code.
-      FrmAddGridSetings(pAdd: true, pEdit: false, pDelete: false, pDeleteCPF: false, pTableTempCode: pTreeCode);
+      FrmAddGridSetings(true, false, false, false, pTreeCode);
 
     }
   }// Zmiana Menu
@@ -97,7 +96,7 @@ public class WWW_reportsList : FrmDoc {
     if (pTreeCode == "DATA_MONTH_REPORT") {
             // The grid rows are deserialized as MainListGetDto, which is the type FrmRowClick
             // checks for.
-            await FrmLoadDataGrid(pAddrControllerName: "api/budget/mainlist", pType:typeof(MainListGetDto));
+            await FrmLoadDataGrid("api/budget/mainlist", typeof(MainListGetDto));
     }
   } // Wczytaj dane
 
@@ -113,7 +112,7 @@ public class WWW_reportsList : FrmDoc {
         string myTreeViewMenu = await _gfBase.LSGet(myFilter,"");
 
         // If no view was stored, the report opens in view rw1.
-        string myView = await _gfBase.LSGet(key: "Filter_selectReportWidok", pDefValue: "rw1");
+        string myView = await _gfBase.LSGet("Filter_selectReportWidok", "rw1");
         
         // przejscie do raportów 
         string myUrl = $"/report/id/{myRow.MAIN_ID}/code/g_{myRow.MAIN_ID}{myTreeViewMenu}/view/{myView}/month/{DateTime.Now.Month.ToString()}";

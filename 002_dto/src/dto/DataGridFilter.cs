@@ -23,5 +23,17 @@ public enum enumFilterType
 {
     eText,
     eCheckbox,
-    eSelect
+    eSelect,
+    Bool,
+    boolean,
+    eBool,
+    fCheckBox,
+    eTextContains,
+    eParam2,
+    eBig,
+    eEqualsNumeric,
+    eGreaterOrEqualNumeric,
+    eRangeLong,
+    eList,
+    fSelectInt
 }

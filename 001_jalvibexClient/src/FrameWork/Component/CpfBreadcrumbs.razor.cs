@@ -1,4 +1,3 @@
-using BlazorCoreLib.Models;
 using dto;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

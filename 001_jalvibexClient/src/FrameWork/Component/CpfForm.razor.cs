@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Net.Http.Json;
 using System.Reflection;
 using System.Text.Json;
-using jalvibex.Client.FrameWork.Service;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;

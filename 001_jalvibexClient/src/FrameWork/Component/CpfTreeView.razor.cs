@@ -1,6 +1,4 @@
 using System.ComponentModel;
-using jalvibex.Client.FrameWork.Service;
-using jalvibex.Shared.Classes;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;

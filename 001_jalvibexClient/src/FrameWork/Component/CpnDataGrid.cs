@@ -1,4 +1,3 @@
-using jalvibex.Shared.Model.Framework;
 using MudBlazor;
 using static MudBlazor.DataGridFilterCaseSensitivity;
 

@@ -1,4 +1,3 @@
-using jalvibex.Shared.Model.Framework;
 
 namespace jalvibex.Client.FrameWork.Component
 {

@@ -1,4 +1,3 @@
-using jalvibex.Client.FrameWork.Service;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;

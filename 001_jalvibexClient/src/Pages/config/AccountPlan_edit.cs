@@ -4,7 +4,6 @@ using System.Net.Http.Json;
 using System.Threading.Tasks;
 using System.Transactions;
 using dto;
-using Header;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Forms;
@@ -59,7 +58,7 @@ public class AccountPlan_edit : FrmDoc {
     private void Menu() {
 
         // dodaj menu
-        FrmAddTreeItem(mMenuParentCode: "", mMenuCode: "W1", mMenuName: "Nagłówek");
+        FrmAddTreeItem("", "W1", "Nagłówek");
 
         string myValue = "W1";
 
@@ -69,7 +68,7 @@ public class AccountPlan_edit : FrmDoc {
 
         }
         
-        TreeViewSelect(pSelectedValueCode: myValue);
+        TreeViewSelect(myValue);
 
     } // Menu
 
@@ -81,13 +80,13 @@ public class AccountPlan_edit : FrmDoc {
         // companyId goes in the second slot and mId in the seventh; the child form reads them by
         // position, so the order must match.
         await FrmLoadCpf<AccountPlan_w1>(
-            mParam1: null,
-            mParam2: companyId,
-            mParam3: null,
-            mParam4: null,
-            mParam5: null,
-            mParam6: null,
-            mParam7: mId
+            null,
+            companyId,
+            null,
+            null,
+            null,
+            null,
+            mId
         );
     }
   } // Wczytaj dane

@@ -4,7 +4,6 @@ using System.Net.Http.Json;
 using System.Threading.Tasks;
 using System.Transactions;
 using dto;
-using Header;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Forms;
@@ -54,7 +53,7 @@ public class AccountType_edit : FrmDoc {
 
    protected override async Task FrmInitialized(){
        // Sets the shared breadcrumb, then re-renders so the new items appear.
-       await AppDataService.SetBreadcrumb( pMenuName: "Typy kont", pCode: "CONFIG", pCodePrefix: "9");
+       await AppDataService.SetBreadcrumb("Typy kont", "CONFIG", "9");
       StateHasChanged();
 
     }

@@ -1,5 +1,4 @@
 using jalvibex.Client.FrameWork;
-using jalvibex.Client.Interface;
 using jalvibex.Shared.RequestResponse;
 using dto;
 using Microsoft.AspNetCore.Components;

@@ -171,7 +171,7 @@ public class BranchDataMonthTypePosTags_w1 : CpnBase
         {
             // The POST sends a FilterDto rather than the model: ParamLong2 carries mObject3 and
             // ParamLong1 the chosen tag id, which may be null when nothing is selected.
-            mFilters.ParamLong2 = mObject3;
+            mFilters.ParamLong2 = (long?)mObject3;
             mFilters.ParamLong1 = mModel.DataMonthTypePosTagId;
 
             // The third argument is a navigation template; the doubled braces render as a literal

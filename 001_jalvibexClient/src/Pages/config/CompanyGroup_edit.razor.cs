@@ -1,7 +1,5 @@
 using jalvibex.Client.FrameWork;
 using jalvibex.Client.FrameWork.Component;
-using jalvibex.Shared.Config;
-using jalvibex.Shared.Menus;
 using Blazored.LocalStorage;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -46,7 +44,7 @@ namespace jalvibex.Client.Pages.config
             if (pTreeCode == "HEAD")
             {
                 // The header form loads in place; mId is passed even when null.
-                await FrmLoadCpf<CompanyGroup_head>(mId: mId);
+                await FrmLoadCpf<CompanyGroup_head>(pModelId: mId);
             }
         }
     }

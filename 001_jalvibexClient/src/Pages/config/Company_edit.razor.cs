@@ -1,7 +1,5 @@
 using jalvibex.Client.FrameWork;
 using jalvibex.Client.FrameWork.Component;
-using jalvibex.Client.Shared;
-using jalvibex.Shared.Config;
 using jalvibex.Shared.RequestResponse;
 using Blazored.LocalStorage;
 using dto;
@@ -142,7 +140,7 @@ namespace jalvibex.Client.Pages.config
         {
             if (pTreeCode == "HEAD")
             {
-                await FrmLoadCpf<Company_head>(mId: mId);
+                await FrmLoadCpf<Company_head>(pModelId: mId);
             }
             else if (pTreeCode == "BRANCH")
             {

@@ -1,11 +1,7 @@
 using System.Linq.Expressions;
 using jalvibex.Client.FrameWork;
 using jalvibex.Client.FrameWork.Component;
-using jalvibex.Client.FrameWork.Component.Button;
 using dto;
-using dto.DTOKEY;
-using dto.DTOproperty;
-using dto.GALSetup;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;

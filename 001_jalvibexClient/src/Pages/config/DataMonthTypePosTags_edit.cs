@@ -6,9 +6,7 @@ namespace jalvibex.Client.Pages.config
     using Microsoft.AspNetCore.Components.Web;
     using jalvibex.Client.FrameWork;
     using static System.Net.WebRequestMethods;
-    using jalvibex.Client.Pages.Common;
     using MudBlazor;
-    using jalvibex.Client.FrameWork.Component.Button;
     using jalvibex.Client.FrameWork.Component;
 
     /// <summary>

@@ -3,7 +3,6 @@ namespace jalvibex.Client.Pages.config
     using Microsoft.AspNetCore.Components;
     using Microsoft.AspNetCore.Components.Rendering;
     using jalvibex.Client.FrameWork;
-    using jalvibex.Client.Pages.Common;
     using MudBlazor;
 
     [Route("/config/datasourcecategory/{mId:long}")]

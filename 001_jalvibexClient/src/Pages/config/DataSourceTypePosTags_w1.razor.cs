@@ -6,7 +6,6 @@ using System.Net.Http.Json;
 using dto;
 using jalvibex.Client.FrameWork;
 using jalvibex.Client.FrameWork.Component;
-using jalvibex.Client.FrameWork.Component.MudBlazor;
 
 
 namespace jalvibex.Client.Pages.config;
@@ -175,7 +174,7 @@ public class BranchDataSourceTypePosTags_w1 : CpnBase
         try
         {
             // The server receives the source type id and the chosen tag id, not the whole model.
-            mFilters.ParamLong2 = mObject3;
+            mFilters.ParamLong2 = (long?)mObject3;
             mFilters.ParamLong1 = mModel.DataSourceTypePosTagId;
             // The last argument is the address to open after saving; the server's returned
             // ValueLong fills the placeholder so a new record reopens under its own id.

@@ -8,7 +8,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Forms;
 using jalvibex.Client.FrameWork;
 using jalvibex.Client.FrameWork.Component;
-using jalvibex.Client.FrameWork.Component.MudBlazor;
 using jalvibex.Client.Pages.config;
 
 
@@ -93,7 +92,7 @@ public class BranchDataSourceTypePos_edit : FrmDoc
             FrmAddDataGridOperation(enumDataGridOperations.eAdd);
             // Filters the tag list by the source type id; with mId null the filter value is an
             // empty string.
-            FrmAddGridFilter("Id", "Id", enumFilterType.Equals, false, mId.ToString());
+            FrmAddGridFilter("Id", "Id", enumFilterType.eEqualsNumeric, false, mId.ToString());
             FrmAddGridSetings(true, false, true, true);
         }
 

@@ -57,7 +57,7 @@ namespace jalvibex.Client.Pages.config
             if (pTreeCode == "W1")
             {
                 // A null mId is passed through unchanged to the section.
-                await FrmLoadCpf<DataYears_w1>(pId: mId);
+                await FrmLoadCpf<DataYears_w1>(pModelId: mId);
             }
         }
 

@@ -1,5 +1,5 @@
+using dto;
 using Microsoft.AspNetCore.Components;
-using System.IdentityModel.Tokens.Jwt;
 using System.Threading.Tasks;
 using System;
 using System.Net.Http;
@@ -7,11 +7,6 @@ using System.Text.Json;
 using System.Net.Http.Json;
 using jalvibex.Shared.RequestResponse;
 using jalvibex.Client.FrameWork;
-using jalvibex.Shared.Request;
-using jalvibex.Client.Services;
-using jalvibex.Shared.dto;
-using jalvibex.Shared.Responses;
-using jalvibex.Shared.Lookups;
 using Microsoft.AspNetCore.Components.Routing;
 using MudBlazor;
 using System.Net.Http;
@@ -26,16 +21,13 @@ using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Web;
 using System.Security.Cryptography;
 using jalvibex.Shared;
-using jalvibex.Shared.Request;
 using jalvibex.Shared.RequestResponse;
-using jalvibex.Shared.dto;
 using System.ComponentModel.DataAnnotations;
 using Microsoft.AspNetCore.Components.Authorization;
 using MudBlazor.Internal;
 using Microsoft.AspNetCore.Components.Rendering;
 using jalvibex.Client.FrameWork;
 using jalvibex.Client.FrameWork.Component;
-using jalvibex.Client.Services;
 
 namespace jalvibex.Client.Pages.config;
 
@@ -165,8 +157,8 @@ public class DataYears_w1 : CpnBase
     {
         // A missing or empty response yields null here; falling back to a new DTO keeps the bound
         // fields from dereferencing null during render.
-        var json = await GetFromJsonAsync<jalvibex.Shared.dto.DataYearDto>($"api/config/datayears/{pModelId}");
-        mModel = json ?? new jalvibex.Shared.dto.DataYearDto();
+        var json = await GetFromJsonAsync<DataYearDto>($"api/config/datayears/{pModelId}");
+        mModel = json ?? new DataYearDto();
     }
     protected override async Task CpnInitialized()
     {

@@ -1,5 +1,5 @@
+using dto;
 using Microsoft.AspNetCore.Components;
-using System.IdentityModel.Tokens.Jwt;
 using System.Threading.Tasks;
 using System;
 using System.Net.Http;
@@ -7,11 +7,6 @@ using System.Text.Json;
 using System.Net.Http.Json;
 using jalvibex.Shared.RequestResponse;
 using jalvibex.Client.FrameWork;
-using jalvibex.Shared.Request;
-using jalvibex.Client.Services;
-using jalvibex.Shared.dto;
-using jalvibex.Shared.Responses;
-using jalvibex.Shared.Lookups;
 using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.AspNetCore.Components.Rendering;
 using MudBlazor;
@@ -64,7 +59,7 @@ public class EmailBody_edit : FrmDoc
     {
         if (pTreeCode == $"HEAD")
         {
-            await FrmLoadCpf<EmailBody_w1>(mId: mId);
+            await FrmLoadCpf<EmailBody_w1>(pModelId: mId);
         }
     }
 }

@@ -1,3 +1,4 @@
+using dto;
 using jalvibex.Client.FrameWork;
 using System.Net.Http;
 using System.Net.Http.Json;
@@ -11,21 +12,16 @@ using MudBlazor.Interfaces;
 using Microsoft.AspNetCore.Components.Forms;
 using MudBlazor;
 using Microsoft.AspNetCore.Components.Web;
-using System.IdentityModel.Tokens.Jwt;
 using System.Security.Cryptography;
 using jalvibex.Client.FrameWork.Component;
-using jalvibex.Client.Services;
 using jalvibex.Shared;
-using jalvibex.Shared.Request;
 using jalvibex.Shared.RequestResponse;
-using jalvibex.Shared.dto;
 using System.ComponentModel.DataAnnotations;
 using Microsoft.AspNetCore.Components.Authorization;
 using MudBlazor.Internal;
 using Microsoft.AspNetCore.Components.Rendering;
 using jalvibex.Client.FrameWork;
 using jalvibex.Client.FrameWork.Component;
-using jalvibex.Client.Services;
 
 namespace jalvibex.Client.Pages.config;
 

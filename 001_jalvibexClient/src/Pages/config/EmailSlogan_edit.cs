@@ -58,7 +58,7 @@ public class EmailSlogan_edit: FrmDoc
         {
            case "HEAD":           
                // Codes other than HEAD load nothing.
-               await FrmLoadCpf<EmailSlogan_w1>(mId: mId );
+               await FrmLoadCpf<EmailSlogan_w1>(pModelId: mId );
                break;
         }
     }

@@ -56,7 +56,7 @@ public class EmailType_edit: FrmDoc
         {
            case "HEAD":           
                // The nullable id goes straight to the editor; only HEAD loads anything.
-               await FrmLoadCpf<EmailType_w1>(mId: mId );
+               await FrmLoadCpf<EmailType_w1>(pModelId: mId );
                break;
         }
     }

@@ -3,14 +3,12 @@ using System.Linq.Expressions;
 using System.Net.Http;
 using System.Net.Http.Json;
 using System.Threading.Tasks;
-using jalvibex.Shared.Enums;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using MudBlazor;
 using jalvibex.Client.FrameWork;
 using jalvibex.Shared.RequestResponse;
-using jalvibex.Client.Http;
 using static MudBlazor.Colors;
 
 namespace jalvibex.Client.Pages.config

@@ -6,7 +6,6 @@ using System.Net.Http.Json;
 using System.Threading.Tasks;
 using jalvibex.Client.FrameWork;
 using jalvibex.Client.FrameWork.Component;
-using Header;
 using dto;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
@@ -196,7 +195,7 @@ public class AccountPlan_w1 : CpnBase {
   protected override async Task CpnInitialized() {
       // Przekazywanie danych do komponentu CpfBreadcbrumbs
       mDictionary = await GetDictionary("DataYears");
-      await AppDataService.SetBreadcrumb( pMenuName: "Spółki",  pCode: "CONFIG",  pCodePrefix: "2");
+      await AppDataService.SetBreadcrumb("Spółki", "CONFIG", "2");
       StateHasChanged();
 
   } // CpnInitialized
@@ -212,7 +211,7 @@ public class AccountPlan_w1 : CpnBase {
       try {
         // {ValueLong} stays as a literal placeholder, because the doubled braces escape the
         // interpolation.
-        await PostAsJsonAsync($"api/config/accountplan/{mObject1}/{mModelId}", mModel, pBackForm: $"/config/2/menu/3/company/{mObject1}/menu/1/accountplan/{{ValueLong}}");
+        await PostAsJsonAsync($"api/config/accountplan/{mObject1}/{mModelId}", mModel, pInsertNavigateTo: $"/config/2/menu/3/company/{mObject1}/menu/1/accountplan/{{ValueLong}}");
     } catch (Exception ex) {
         // Obsłuż wyjątki
         Console.WriteLine(ex.Message);

@@ -3,13 +3,11 @@ using jalvibex.Shared.RequestResponse;
 using dto;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
-using Microsoft.AspNetCore.SignalR.Client;
 using MudBlazor;
 using MudBlazor.Charts;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Net.Http.Json;
-using static MudBlazor.Popover;
 
 
 namespace jalvibex.Client.Pages.config

@@ -1,0 +1,2 @@
+// Stand-in for the application's absent server: a plain in-memory server for the client (the sign-in service is a plain stand-in).
+Server.ServerHost.Create(args).Run();

@@ -1,0 +1,70 @@
+using Bunit;
+using jalvibex.Client;
+using jalvibex.Client.FrameWork;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.DependencyInjection;
+using Server;
+
+namespace jalvibex.Tests;
+
+/// <summary>
+/// Each test gets a fresh server stand-in on 127.0.0.1 (free port) and the client's own services
+/// (Program.AddServices), whose HttpClient goes through AddHeadersDelegatingHandler to it.
+/// </summary>
+public abstract class AppTest : BunitContext, IAsyncLifetime
+{
+    protected WebApplication Server = default!;
+    protected Store Store => Server.Services.GetRequiredService<Store>();
+    protected NavigationManager Navigation => Services.GetRequiredService<NavigationManager>();
+    protected IAppDataService AppData => Services.GetRequiredService<IAppDataService>();
+    protected HttpClient Http => Services.GetRequiredService<HttpClient>();
+
+    public async Task InitializeAsync()
+    {
+        Server = ServerHost.Create(new[] { "--urls", "http://127.0.0.1:0" });
+        await Server.StartAsync();
+        JSInterop.Mode = JSRuntimeMode.Loose;
+        // The browser's localStorage, as Blazored.LocalStorage reaches it.
+        var storage = new Dictionary<string, string?>();
+        JSInterop.AddInvocationHandler(new JsCall<string?>("localStorage.getItem", a => storage.GetValueOrDefault((string)a[0]!)));
+        JSInterop.AddInvocationHandler(new JsCall<bool>("localStorage.hasOwnProperty", a => storage.ContainsKey((string)a[0]!)));
+        JSInterop.AddInvocationHandler(new JsCall<object>("localStorage.setItem", a => storage[(string)a[0]!] = (string?)a[1]));
+        JSInterop.AddInvocationHandler(new JsCall<object>("localStorage.removeItem", a => storage.Remove((string)a[0]!)));
+        JSInterop.AddInvocationHandler(new JsCall<int>("getWindowHeight", a => 900));
+        jalvibex.Client.Program.AddServices(Services, Server.Urls.First() + "/");
+    }
+
+    async Task IAsyncLifetime.DisposeAsync()
+    {
+        await base.DisposeAsync();
+        await Server.DisposeAsync();
+    }
+
+    /// <summary>The whole client (router, layouts, pages) opened at an address.</summary>
+    protected IRenderedComponent<App> Open(string pUri)
+    {
+        Navigation.NavigateTo(pUri);
+        return Render<App>();
+    }
+
+    /// <summary>Signs in through the login page as a user would, then opens pUri.</summary>
+    protected IRenderedComponent<App> SignedIn(string pUri, string pEmail = "admin@jalvibex.pl", string pPassword = "Admin123!")
+    {
+        var app = Open("/login");
+        app.WaitForElement("input[type=password]");
+        app.Find("input[type=text]").Change(pEmail);
+        app.Find("input[type=password]").Change(pPassword);
+        app.Find("form").Submit();
+        app.WaitForAssertion(() => Assert.Equal("http://localhost/", Navigation.Uri), TimeSpan.FromSeconds(10));
+        Navigation.NavigateTo(pUri);
+        return app;
+    }
+
+    sealed class JsCall<T>(string pIdentifier, Func<object?[], object?> pAnswer)
+        : JSRuntimeInvocationHandlerBase<T>(i => i.Identifier == pIdentifier, false)
+    {
+        protected override Task<T> HandleAsync(JSRuntimeInvocation pInvocation) =>
+            Task.FromResult((T)(pAnswer(pInvocation.Arguments.ToArray()) is T v ? v : default!));
+    }
+}
