@@ -29,8 +29,8 @@ public abstract class AppTest : BunitContext, IAsyncLifetime
         var storage = new Dictionary<string, string?>();
         JSInterop.AddInvocationHandler(new JsCall<string?>("localStorage.getItem", a => storage.GetValueOrDefault((string)a[0]!)));
         JSInterop.AddInvocationHandler(new JsCall<bool>("localStorage.hasOwnProperty", a => storage.ContainsKey((string)a[0]!)));
-        JSInterop.AddInvocationHandler(new JsCall<object>("localStorage.setItem", a => storage[(string)a[0]!] = (string?)a[1]));
-        JSInterop.AddInvocationHandler(new JsCall<object>("localStorage.removeItem", a => storage.Remove((string)a[0]!)));
+        JSInterop.AddInvocationHandler(new JsCall<Microsoft.JSInterop.Infrastructure.IJSVoidResult>("localStorage.setItem", a => storage[(string)a[0]!] = (string?)a[1]));
+        JSInterop.AddInvocationHandler(new JsCall<Microsoft.JSInterop.Infrastructure.IJSVoidResult>("localStorage.removeItem", a => storage.Remove((string)a[0]!)));
         JSInterop.AddInvocationHandler(new JsCall<int>("getWindowHeight", a => 900));
         jalvibex.Client.Program.AddServices(Services, Server.Urls.First() + "/");
     }

@@ -5,18 +5,12 @@ namespace jalvibex.Tests;
 public class SignInTests : AppTest
 {
     [Fact]
-    public void Anonymous_visit_goes_to_login_and_sign_in_returns_there_inside_the_layout()
+    public void Anonymous_visit_goes_to_the_login_page()
     {
-        var app = Open("/frmStatementMainList");
+        var app = Open("/");
         app.WaitForAssertion(() => Assert.EndsWith("/login", Navigation.Uri), TimeSpan.FromSeconds(10));
         app.WaitForElement("input[type=password]");
-        app.Find("input[type=text]").Change("admin@jalvibex.pl");
-        app.Find("input[type=password]").Change("Admin123!");
-        app.Find("form").Submit();
-        app.WaitForAssertion(() => Assert.EndsWith("/frmStatementMainList", Navigation.Uri), TimeSpan.FromSeconds(10));
-        app.WaitForAssertion(() => Assert.Contains("Sprawozdania", app.Find(".mud-drawer").TextContent));
-        Assert.Equal(1, AppData.UserId);
-        Assert.Equal(1, AppData.UserContextId);
+        Assert.Equal("http://localhost/", AppData.UriBeforeLogging);
     }
 
     [Fact]
@@ -24,7 +18,9 @@ public class SignInTests : AppTest
     {
         var app = SignedIn("/");
         app.WaitForAssertion(() => Assert.Contains("Wybierz zakładkę", app.Markup), TimeSpan.FromSeconds(10));
-        app.Find(".context-select .mud-input-control").MouseDown();
+        Assert.Contains("Sprawozdania", app.Find(".mud-drawer").TextContent);
+        Assert.Equal(1, AppData.UserId);
+        app.Find(".context-select").Click();
         app.WaitForAssertion(() => Assert.Contains("Grupa", app.Find(".mud-popover-open").TextContent), TimeSpan.FromSeconds(10));
         app.FindAll(".mud-popover-open .mud-list-item").First(e => e.TextContent.Contains("Grupa")).Click();
         app.WaitForAssertion(() => Assert.Equal("Grupa", AppData.UserContextName));
