@@ -21,6 +21,7 @@ public static class ServerHost
         app.UseStaticFiles();
         UserApi.Map(app);
         ConfigApi.Map(app);
+        CompanyApi.Map(app);
         BudgetApi.Map(app);
         ReportApi.Map(app);
         app.MapFallbackToFile("index.html");

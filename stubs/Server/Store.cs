@@ -58,11 +58,13 @@ public partial class Store
         LoadConfig();
         LoadBudget();
         LoadReport();
+        LoadCompany();
     }
 
     partial void LoadConfig();
     partial void LoadBudget();
     partial void LoadReport();
+    partial void LoadCompany();
 
     // Reads data/{name}.json (a JSON array, // comments allowed, names case-insensitive); a missing file gives an empty list.
     public List<T> Load<T>(string name)
