@@ -61,6 +61,16 @@ public abstract class AppTest : BunitContext, IAsyncLifetime
         return app;
     }
 
+    /// <summary>Checks pAssertion until it passes (10 s at most): for what the stand-in holds, which no render announces.</summary>
+    protected static void Eventually(Action pAssertion)
+    {
+        for (var start = DateTime.UtcNow; ; Thread.Sleep(100))
+        {
+            try { pAssertion(); return; }
+            catch (Exception) when (DateTime.UtcNow - start < TimeSpan.FromSeconds(10)) { }
+        }
+    }
+
     sealed class JsCall<T>(string pIdentifier, Func<object?[], object?> pAnswer)
         : JSRuntimeInvocationHandlerBase<T>(i => i.Identifier == pIdentifier, false)
     {

@@ -1,0 +1,44 @@
+using Bunit;
+using jalvibex.Client.FrameWork;
+using Microsoft.Extensions.DependencyInjection;
+
+namespace jalvibex.Tests;
+
+public class RecoveryAndLogTests : AppTest
+{
+    IRenderedComponent<jalvibex.Client.App> RequestRecovery(string pEmail)
+    {
+        var app = Open("/config/recover-password");
+        app.WaitForElement("input");
+        app.Find("input").Change(pEmail);
+        app.Find("form").Submit();
+        return app;
+    }
+
+    [Fact]
+    public void Recovery_for_a_known_address_shows_the_sent_text()
+    {
+        var app = RequestRecovery("anna.nowak@jalvibex.pl");
+        app.WaitForAssertion(() => Assert.Contains("otrzymasz na niego powiadomienie", app.Markup), TimeSpan.FromSeconds(10));
+    }
+
+    [Fact]
+    public void Recovery_refuses_an_unknown_address_with_the_server_error_and_a_malformed_one_with_the_validation_message()
+    {
+        var app = RequestRecovery("nikt@jalvibex.pl");
+        app.WaitForAssertion(() => Assert.Contains("Nie znaleziono użytkownika", app.Markup), TimeSpan.FromSeconds(10));
+        app.Find("input").Change("to-nie-adres");
+        app.Find("form").Submit();
+        app.WaitForAssertion(() => Assert.Contains("Nieprawidłowy adres email", app.Markup));
+        Assert.DoesNotContain("otrzymasz na niego powiadomienie", app.Markup);
+    }
+
+    [Fact]
+    public void After_sign_in_a_logged_error_reaches_the_server_with_the_user()
+    {
+        var app = SignedIn("/");
+        app.WaitForAssertion(() => Assert.Contains("Wybierz zakładkę", app.Markup), TimeSpan.FromSeconds(10));
+        Services.GetRequiredService<gfBase>().LogAdd(new InvalidOperationException("Błąd wczytania"), "LoadData: api/report/reportlist");
+        Eventually(() => Assert.Contains(Store.UsersLogs, l => l.Login == "admin" && l.UsersId == 1 && l.Status == "Error" && l.Descrition == "Błąd wczytania"));
+    }
+}
