@@ -147,7 +147,7 @@ namespace jalvibex.Client.Pages.config
             {
                 // The third argument is the route template for the saved record, with ValueLong
                 // filled in from the response.
-                await PostAsJsonAsync($"api/config/companygroup/{mModelId}", mModel, "/config/companygroup/{ValueLong}");
+                await PostAsJsonAsync($"api/config/companygroup/{mModelId}", mModel, "/config/1/companygroup/{ValueLong}");
             }
             catch (Exception ex)
             {

@@ -48,8 +48,8 @@ namespace jalvibex.Client.Pages.config
             // Only the W1 code loads anything; any other tree code leaves the content unchanged.
             if (pTreeCode == "W1")
             {
-                // The id is passed on as text to the W1 child form.
-                await FrmLoadCpf<DataSourceCategory_w1>(mId.ToString(), null, null, null);
+                // The id is passed on as the W1 child form's model id, so it loads and updates that record.
+                await FrmLoadCpf<DataSourceCategory_w1>(pModelId: mId);
             }
         }
     }

@@ -47,7 +47,7 @@ public class UsersRole_edit: FrmDoc
     protected override async Task FrmInitialized()
     {
         // Sets the trail for the roles page, then re-renders so the change shows.
-        await AppDataService.SetBreadcrumb("Role", "CONFIG", "16");
+        await AppDataService.SetBreadcrumb("Role", "CONFIG", "20");
         StateHasChanged();
     }
 }

@@ -52,7 +52,7 @@ public class Users_edit: FrmDoc
     protected override async Task FrmInitialized()
     {
         // The trail is set after the first render, so StateHasChanged is needed to show it.
-        await AppDataService.SetBreadcrumb("Użytkownicy", "CONFIG", "15");
+        await AppDataService.SetBreadcrumb("Użytkownicy", "CONFIG", "19");
         StateHasChanged();
     }
 }

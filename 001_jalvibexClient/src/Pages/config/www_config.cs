@@ -412,10 +412,9 @@ namespace jalvibex.Client.Pages.config
                 if (_TreeSelectedValueCode == "COMPANY_GROUP")
                 {
                     _gfBase._myGlobalObject = myRow;
-                    // The detail address has the form config/{menuId}/menu/1/{segment}/{id}. For
-                    // example, menuId 1 with CompanyGroupId 7 gives
-                    // config/1/menu/1/companygroup/7.
-                    _navigationManager.NavigateTo($"config/{menuId}/menu/1/companygroup/{myRow.CompanyGroupId}", forceLoad: false, replace: false);
+                    // The detail address is the editor's route. For example, menuId 1 with
+                    // CompanyGroupId 7 gives config/1/companygroup/7.
+                    _navigationManager.NavigateTo($"config/{menuId}/companygroup/{myRow.CompanyGroupId}", forceLoad: false, replace: false);
                 }
             }
             else if (pType == typeof(CompanyDto))
@@ -433,7 +432,7 @@ namespace jalvibex.Client.Pages.config
                 if (_TreeSelectedValueCode == "DATA_SOURCE_CATEGORY")
                 {
                     _gfBase._myGlobalObject = myRow;
-                    _navigationManager.NavigateTo($"config/{menuId}/menu/1/datasourcecategory/{myRow.DataSourceCategoryId}", forceLoad: false, replace: false);
+                    _navigationManager.NavigateTo($"config/datasourcecategory/{myRow.DataSourceCategoryId}", forceLoad: false, replace: false);
                 }
             }
             else if (pType == typeof(DataYearDto))
@@ -442,7 +441,7 @@ namespace jalvibex.Client.Pages.config
                 if (_TreeSelectedValueCode == "YEARS")
                 {
                     _gfBase._myGlobalObject = myRow;
-                    _navigationManager.NavigateTo($"config/{menuId}/menu/1/datayears/{myRow.DataYearsId}", forceLoad: false, replace: false);
+                    _navigationManager.NavigateTo($"config/datayears/{myRow.DataYearsId}", forceLoad: false, replace: false);
                 }
             }
             else if (pType == typeof(DataMonthTypeDto))
@@ -451,7 +450,7 @@ namespace jalvibex.Client.Pages.config
                 if (_TreeSelectedValueCode == "CONTAINERS")
                 {
                     _gfBase._myGlobalObject = myRow;
-                    _navigationManager.NavigateTo($"config/{menuId}/menu/1/containerslist/{myRow.Id}", forceLoad: false, replace: false);
+                    _navigationManager.NavigateTo($"config/datamonthtype/{myRow.Id}", forceLoad: false, replace: false);
                 }
             }
             else if (pType == typeof(DataMonthTypePosTagDto))
@@ -460,7 +459,7 @@ namespace jalvibex.Client.Pages.config
                 if (_TreeSelectedValueCode == "CONTAINER_BRANCH_TAGS")
                 {
                     _gfBase._myGlobalObject = myRow;
-                    _navigationManager.NavigateTo($"config/{menuId}/menu/1/containerelementtagslist/{myRow.DataMonthTypePosTagId}", forceLoad: false, replace: false);
+                    _navigationManager.NavigateTo($"config/datamonthtypepostag/{myRow.DataMonthTypePosTagId}", forceLoad: false, replace: false);
                 }
             }
             else if (pType == typeof(DataSourceTypeDto))
@@ -469,7 +468,7 @@ namespace jalvibex.Client.Pages.config
                 if (_TreeSelectedValueCode == "BUDGET_CONTAINERS")
                 {
                     _gfBase._myGlobalObject = myRow;
-                    _navigationManager.NavigateTo($"config/{menuId}/menu/1/budgetcontainerslist/{myRow.Id}", forceLoad: false, replace: false);
+                    _navigationManager.NavigateTo($"config/datasourcetype/{myRow.Id}", forceLoad: false, replace: false);
                 }
             }
             else if (pType == typeof(DataSourceTypePosTagsDto))
@@ -478,7 +477,7 @@ namespace jalvibex.Client.Pages.config
                 if (_TreeSelectedValueCode == "BUDGET_CONTAINERS_TAGS")
                 {
                     _gfBase._myGlobalObject = myRow;
-                    _navigationManager.NavigateTo($"config/{menuId}/menu/1/budgetcontainerstagslist/{myRow.DataSourceTypePosTagId}", forceLoad: false, replace: false);
+                    _navigationManager.NavigateTo($"config/datasourcetypepostag/{myRow.DataSourceTypePosTagId}", forceLoad: false, replace: false);
                 }
             }
             else if (pType == typeof(AccountTypeDto))
@@ -487,7 +486,7 @@ namespace jalvibex.Client.Pages.config
                 if (_TreeSelectedValueCode == "ACCOUNT_TYPE")
                 {
                     _gfBase._myGlobalObject = myRow;
-                    _navigationManager.NavigateTo($"config/{menuId}/menu/1/accounttypelist/{myRow.AccountPlanTypeId}", forceLoad: false, replace: false);
+                    _navigationManager.NavigateTo($"config/{menuId}/accounttype/{myRow.AccountPlanTypeId}", forceLoad: false, replace: false);
                 }
             }
             else if (pType == typeof(GateDto))
@@ -516,7 +515,7 @@ namespace jalvibex.Client.Pages.config
                     _gfBase._myGlobalObject = myRow;
                     // Users are keyed in the address by I1 of AppConfigDto, the type their list is
                     // loaded with.
-                    _navigationManager.NavigateTo($"config/{menuId}/menu/1/userslist/{myRow.I1}", forceLoad: false, replace: false);
+                    _navigationManager.NavigateTo($"config/users/{myRow.I1}", forceLoad: false, replace: false);
                 }
             }
             else if (pType == typeof(UsersRoleDto))
@@ -525,7 +524,7 @@ namespace jalvibex.Client.Pages.config
                 if (_TreeSelectedValueCode == "USER_ROLE")
                 {
                     _gfBase._myGlobalObject = myRow;
-                    _navigationManager.NavigateTo($"config/{menuId}/menu/1/userrolelist/{myRow.UsersRoleId}", forceLoad: false, replace: false);
+                    _navigationManager.NavigateTo($"config/usersrole/{myRow.UsersRoleId}", forceLoad: false, replace: false);
                 }
             }
             else if (pType == typeof(EmailBodyDto))
@@ -656,7 +655,7 @@ namespace jalvibex.Client.Pages.config
                 {
                     CompanyGroupDto myRow = (CompanyGroupDto)pRow;
                     myIds.Add(myRow.CompanyGroupId);
-                    myNavigate = "companygroup";
+                    myNavigate = "1/companygroup";
                 }
                 else if (pType == typeof(CompanyDto))
                 {
@@ -705,7 +704,7 @@ namespace jalvibex.Client.Pages.config
                 {
                     AccountTypeDto myRow = (AccountTypeDto)pRow;
                     myIds.Add(myRow.AccountPlanTypeId);
-                    myNavigate = "accounttype";
+                    myNavigate = "9/accounttype";
                 }
                 else if (pType == typeof(GateDto))
                 {
@@ -719,10 +718,10 @@ namespace jalvibex.Client.Pages.config
                     myIds.Add(myRow.GateTaskId);
                     myNavigate = "gatetask";
                 }
-                else if(pType==typeof(UserDto))
+                else if(pType==typeof(AppConfigDto))
                 {
-                    UserDto myRow = (UserDto)pRow;
-                    myIds.Add(myRow.UsersId);
+                    AppConfigDto myRow = (AppConfigDto)pRow;
+                    myIds.Add(myRow.I1.GetValueOrDefault());
                     myNavigate = "users";
                 }
                 else if(pType == typeof(UsersRoleDto))
@@ -730,6 +729,24 @@ namespace jalvibex.Client.Pages.config
                     UsersRoleDto myRow = (UsersRoleDto)pRow;
                     myIds.Add(myRow.UsersRoleId);
                     myNavigate = "usersrole";
+                }
+                else if (pType == typeof(EmailTypeDto))
+                {
+                    EmailTypeDto myRow = (EmailTypeDto)pRow;
+                    myIds.Add(myRow.EmailTypeId);
+                    myNavigate = "12/menu/1/emailtype";
+                }
+                else if (pType == typeof(EmailBodyDto))
+                {
+                    EmailBodyDto myRow = (EmailBodyDto)pRow;
+                    myIds.Add(myRow.EmailSchemaBodyId);
+                    myNavigate = "13/menu/1/emailbody";
+                }
+                else if (pType == typeof(EmailSloganDto))
+                {
+                    EmailSloganDto myRow = (EmailSloganDto)pRow;
+                    myIds.Add(myRow.EmailSloganId);
+                    myNavigate = "16/menu/1/emailslogan";
                 }
 
                 CopyInConfiguration model = new CopyInConfiguration()
@@ -757,14 +774,15 @@ namespace jalvibex.Client.Pages.config
                         {
                             // Only the company copy goes through the menu/1 segment. For example,
                             // menuId 2 with new id 42 gives config/2/menu/1/company/42. Every
-                            // other type goes to config/{menuId}/{segment}/{id}.
+                            // other type goes to config/{segment}/{id}, the segment holding the
+                            // node number where the route has one (e.g. 9/accounttype).
                             if (myNavigate == "company")
                             {
                                 _navigationManager.NavigateTo($"config/{menuId}/menu/1/{myNavigate}/{myJson.ValueListLong[0]}", forceLoad: false, replace: false);
                             }
                             else
                             {
-                                _navigationManager.NavigateTo($"config/{menuId}/{myNavigate}/{myJson.ValueListLong[0]}", forceLoad: false, replace: false);
+                                _navigationManager.NavigateTo($"config/{myNavigate}/{myJson.ValueListLong[0]}", forceLoad: false, replace: false);
                             }
                         }
                     }
@@ -851,15 +869,30 @@ namespace jalvibex.Client.Pages.config
                 GateTaskDto myRow = (GateTaskDto)pRow;
                 myIds.Add(myRow.GateTaskId);
             }
-            else if(pType == typeof(UserDto))
+            else if(pType == typeof(AppConfigDto))
             {
-                UserDto myRow = (UserDto)pRow;
-                myIds.Add(myRow.UsersId);
+                AppConfigDto myRow = (AppConfigDto)pRow;
+                myIds.Add(myRow.I1.GetValueOrDefault());
             }
             else if (pType == typeof(UsersRoleDto))
             {
                 UsersRoleDto myRow = (UsersRoleDto)pRow;
                 myIds.Add(myRow.UsersRoleId);
+            }
+            else if (pType == typeof(EmailTypeDto))
+            {
+                EmailTypeDto myRow = (EmailTypeDto)pRow;
+                myIds.Add(myRow.EmailTypeId);
+            }
+            else if (pType == typeof(EmailBodyDto))
+            {
+                EmailBodyDto myRow = (EmailBodyDto)pRow;
+                myIds.Add(myRow.EmailSchemaBodyId);
+            }
+            else if (pType == typeof(EmailSloganDto))
+            {
+                EmailSloganDto myRow = (EmailSloganDto)pRow;
+                myIds.Add(myRow.EmailSloganId);
             }
             
             DeleteInConfiguration model = new DeleteInConfiguration()
@@ -879,7 +912,7 @@ namespace jalvibex.Client.Pages.config
                 }
                 // The grid is reloaded for the node that is currently selected, so a deleted row
                 // disappears without any navigation.
-                FrmLoadData(mTreeViewSelectCode);
+                FrmLoadData(_TreeSelectedValueCode);
                 // This asks Blazor to re-render after the reload has been started.
                 StateHasChanged();
             }
