@@ -215,7 +215,7 @@ public class BranchDataMonthTypePos_edit : FrmDoc
         Snackbar.Add(myJson.Msg, MudBlazor.Severity.Warning);
 
       // The reload is not awaited, so the grid may redraw before the new data arrives.
-      FrmLoadData(mTreeViewSelectCode);
+      FrmLoadData(_TreeSelectedValueCode);
       StateHasChanged();
     }
     else

@@ -345,7 +345,7 @@ namespace jalvibex.Client.Pages.config
 				// Doubled braces give the literal text "{ValueLong}" in the third argument rather
 				// than an interpolation. The same mModelId addresses the line for both insert and
 				// update.
-				await this.PostAsJsonAsync<DataMonthTypePosDto>($"api/config/datamonthtypepos/{mModelId}", mModel, $"/config/2/menu/2/company/{mObject1}/menu/2/branch/{mObject2}/menu/1/datamonthtypepos/{{ValueLong}}");
+				await this.PostAsJsonAsync<DataMonthTypePosDto>($"api/config/datamonthtypepos/{mModelId}", mModel, $"/config/2/menu/2/company/{mObject1}/menu/3/branch/{mObject2}/menu/1/datamonthtypepos/{{ValueLong}}");
 			}
 			catch(Exception ex)
 			{

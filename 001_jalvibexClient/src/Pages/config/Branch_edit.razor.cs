@@ -258,12 +258,16 @@ public class Branch_edit : FrmDoc
 
   /// <summary>
   /// Add opens the child page with no trailing id, which the optional mId segment there treats as a
-  /// new record. The menuId check picks which child page is opened.
+  /// new record. The menuId check picks which child page is opened. Copy copies each selected row.
   /// </summary>
   protected override async Task FrmDataGridOperation(Type pType, enumDataGridOperations pRowOperation, HashSet<object> pRows)
   {
     if (pType == typeof(AppConfigDto))
     {
+      if (pRowOperation == enumDataGridOperations.eCopy)
+        foreach (object myRow in pRows)
+          await FrmRowOperationCopy(pType, myRow);
+
       if (menuId == 3)  // Arkusz dziennika
       {
         if (pRowOperation == enumDataGridOperations.eAdd)
@@ -328,7 +332,7 @@ public class Branch_edit : FrmDoc
         Snackbar.Add(myJson.Msg, MudBlazor.Severity.Warning);
 
       // The reload is not awaited, so StateHasChanged can run before the new rows have arrived.
-      FrmLoadData(mTreeViewSelectCode);
+      FrmLoadData(_TreeSelectedValueCode);
       StateHasChanged();
     }
     else

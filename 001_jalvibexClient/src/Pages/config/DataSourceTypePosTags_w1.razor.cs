@@ -178,7 +178,7 @@ public class BranchDataSourceTypePosTags_w1 : CpnBase
             mFilters.ParamLong1 = mModel.DataSourceTypePosTagId;
             // The last argument is the address to open after saving; the server's returned
             // ValueLong fills the placeholder so a new record reopens under its own id.
-            await PostAsJsonAsync($"api/config/datasourcetypepostags/{mModelId}", mFilters, $"/config/2/menu/2/company/{mObject1}//menu/2/branch/{mObject2}/menu/2/datasourcetypepos/{mObject3}/datasourcetypepostags/" + "{ValueLong}");
+            await PostAsJsonAsync($"api/config/datasourcetypepostags/{mModelId}", mFilters, $"/config/2/menu/2/company/{mObject1}/menu/2/branch/{mObject2}/menu/2/datasourcetypepos/{mObject3}/datasourcetypepostags/" + "{ValueLong}");
         }
         catch (Exception ex)
         {

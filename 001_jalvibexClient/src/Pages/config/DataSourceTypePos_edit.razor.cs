@@ -204,7 +204,7 @@ public class BranchDataSourceTypePos_edit : FrmDoc
             if (myJson.Msg != "") Snackbar.Add(myJson.Msg, Severity.Warning);
             // The reload is started but not awaited, so StateHasChanged runs before the refreshed
             // data arrives.
-            var myTmp = FrmLoadData(mTreeViewSelectCode);
+            var myTmp = FrmLoadData(_TreeSelectedValueCode);
             StateHasChanged();
         }
         else
