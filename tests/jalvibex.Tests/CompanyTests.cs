@@ -28,6 +28,7 @@ public class CompanyTests : AppTest
         Navigation.NavigateTo("/config/2");
         app.WaitForAssertion(() => Row(app, "Alfa Handel Sp. z o.o."), Wait);
         app.WaitForAssertion(() => Assert.Equal("ALFA", Input(app, "Kod:").GetAttribute("value")), Wait);
+        Assert.DoesNotContain(nameof(jalvibex.Client.FrameWork.Component.TreeValue), app.Find(".mud-treeview").TextContent); // the node shows its name
         Tree(app, "Jednostki budżetowe");
         app.WaitForAssertion(() => Assert.Equal(new[] { "Warszawa", "Kraków" }, Column(app, 1)), Wait);
         Assert.EndsWith("/config/2/menu/2/company/1", Navigation.Uri);
