@@ -209,7 +209,7 @@ namespace jalvibex.Client.Pages
             builder.OpenComponent<MudSwitch<bool>>(16);
             builder.AddComponentParameter(17, "Size", MudBlazor.Size.Small);
             builder.AddComponentParameter(18, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, OnClickShowHideChart));
-            builder.AddComponentParameter(19, "Checked", mShowChart);
+            builder.AddComponentParameter(19, "Value", mShowChart);
             builder.AddComponentParameter(20, "Label", "Wykres");
             builder.AddComponentParameter(21, "Color", MudBlazor.Color.Primary);
             builder.CloseComponent();
@@ -263,12 +263,13 @@ namespace jalvibex.Client.Pages
                 foreach (DataGridColumn myColumn in mDataGridColumns)
                 {
                     columns.OpenComponent<TemplateColumn<DataMonthShowGetDto>>(0);
-                    columns.AddComponentParameter(1, "Title", null);
+                    columns.AddComponentParameter(1, "Title", myColumn.Title);
                     columns.AddComponentParameter(2, "Class", "nic");
                     columns.AddComponentParameter(3, "CellTemplate", (RenderFragment<CellContext<DataMonthShowGetDto>>)(context => cell => BuildCell(cell, myColumn, context)));
                     columns.CloseComponent();
                 }
             }));
+            builder.AddComponentParameter(8, "RowClassFunc", new Func<DataMonthShowGetDto, int, string>(mRowClass));
             builder.CloseComponent();
         }
 

@@ -113,6 +113,8 @@ namespace jalvibex.Client.Pages
 
             await Menu();
             await LoadSetings();
+            await LoadColumn();
+            await CpnInitialized();
             mIsVisible = true;
 
             StateHasChanged();
@@ -162,6 +164,8 @@ namespace jalvibex.Client.Pages
                 myIsKey = true;
             }
             FrmAddTreeItem("", "VALUES_FROM_JPK_KR", "Wartości z JPK_KR", "", true, myClass); 
+            // The group root that the branch loop below hangs its items under.
+            FrmAddTreeItem("", myCode, "Grupa kapitałowa", "", true, myClass);
 
 
             // The first pass lists only companies, under the JPK_KR values node, with codes x_
@@ -1424,7 +1428,7 @@ namespace jalvibex.Client.Pages
             _gfBase.LSSet(GetFilterCode("treeViewMenu"), myCode);
 
             //Przeładować stronę; Zmiana parametrów. Ustalić nowy Uri
-            var myUrl = $"/report/id/{mId}/code/{mCode}/view/{pView}/month/{pMonth}";
+            var myUrl = $"/app/datacorejpkkr/id/{mId}/code/{pCode}";
 
             //przekazanie parametrów
             mCode = pCode;
@@ -1632,7 +1636,7 @@ namespace jalvibex.Client.Pages
             builder.OpenComponent<MudSwitch<bool>>(169);
             builder.AddComponentParameter(170, "Size", MudBlazor.Size.Small);
             builder.AddComponentParameter(171, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, OnClickShowHideChart));
-            builder.AddComponentParameter(172, "Checked", mShowChart);
+            builder.AddComponentParameter(172, "Value", mShowChart);
             builder.AddComponentParameter(173, "Label", "Wykres");
             builder.AddComponentParameter(174, "Color", MudBlazor.Color.Primary);
             builder.CloseComponent();

@@ -22,15 +22,15 @@ namespace jalvibex.Client.Pages;
 /// The optional Id picks which tree node is selected on load; without it the page falls back to the
 /// report node.
 /// </summary>
-[Route("/reports/{Id?}")]
+[Route("/reports/{Id:int?}")]
 
 public class WWW_reportsList : FrmDoc {
 
   /// <summary>
-  /// Only 1, 2 and 3 change the selected node; any other value, including the default 0, keeps
+  /// Only 1, 2 and 3 change the selected node; any other value, or none, keeps
   /// DATA_MONTH_REPORT.
   /// </summary>
-  [Parameter]public int Id {get;set;}
+  [Parameter]public int? Id {get;set;}
 
   [Inject] IAppDataService AppDataService {get; set;}
 
