@@ -22,8 +22,8 @@ public static class BudgetApi
             lock (s.Lock)
                 return s.Companies.OrderBy(c => c.CompanyId).SelectMany(c =>
                     s.Branches.Where(b => b.CompanyId == c.CompanyId).OrderBy(b => b.BranchId)
-                        .Select(b => new CompanyBranchGetDto { TYPE = "B", ID = b.BranchId, CODE = $"C_{c.CompanyId}_B_{b.BranchId}", NAME_F = b.NameF, PARENT = $"C_{c.CompanyId}" })
-                        .Prepend(new CompanyBranchGetDto { TYPE = "C", ID = c.CompanyId, CODE = $"C_{c.CompanyId}", NAME_F = c.NameF, PARENT = "" })).ToList();
+                        .Select(b => new CompanyBranchGetDto { TYPE = "BRANCH", ID = b.BranchId, CODE = $"C_{c.CompanyId}_B_{b.BranchId}", NAME_F = b.NameF, PARENT = $"C_{c.CompanyId}" })
+                        .Prepend(new CompanyBranchGetDto { TYPE = "COMPANY", ID = c.CompanyId, CODE = $"C_{c.CompanyId}", NAME_F = c.NameF, PARENT = "" })).ToList();
         });
     }
 }

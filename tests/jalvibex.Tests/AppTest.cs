@@ -6,6 +6,9 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
 using Server;
 
+// One test at a time: each starts its own stand-in and renders the whole client, which a busy machine slows down.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace jalvibex.Tests;
 
 /// <summary>

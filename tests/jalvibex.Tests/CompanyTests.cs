@@ -93,7 +93,7 @@ public class CompanyTests : AppTest
 
         Navigation.NavigateTo("/config/2/menu/2/company/1/menu/2/branch/1/menu/2/datasourcetypepos/4");
         app.WaitForAssertion(() => Assert.Equal(new[] { "Pozycja kluczowa", "Koszt stały" }, Column(app, 0)), Wait);
-        Button(RowOf(app, "Pozycja kluczowa"), ".row-operation", "Usuń");
+        app.InvokeAsync(() => Button(RowOf(app, "Pozycja kluczowa"), ".row-operation", "Usuń")).GetAwaiter().GetResult();
         app.WaitForAssertion(() => Assert.Equal(new[] { "Koszt stały" }, Column(app, 0)), Wait);
         Assert.DoesNotContain(Store.DataSourceTypePosTagCons, l => l.DataSourceTypePosTagConId == 101);
     }
@@ -148,14 +148,14 @@ public class CompanyTests : AppTest
         Assert.Single(Store.DataSourceTypePosTagCons, l => l.DataSourceTypePosId == 19 && l.DataSourceTypePosTagId == 1);
 
         Navigation.NavigateTo("/config/2/menu/2/company/1");
-        app.WaitForAssertion(() => Button(RowOf(app, "Oddział Kraków"), ".row-operation", "Kopiuj"), Wait);
+        app.WaitForAssertion(() => app.InvokeAsync(() => Button(RowOf(app, "Oddział Kraków"), ".row-operation", "Kopiuj")).GetAwaiter().GetResult(), Wait);
         app.WaitForAssertion(() => Assert.EndsWith("/config/2/menu/2/company/1/menu/1/branch/4", Navigation.Uri), Wait);
         Assert.Equal(1L, Store.Branches.Single(b => b.BranchId == 4).CompanyId);
 
         Navigation.NavigateTo("/config/2/menu/2/company/1");
-        app.WaitForAssertion(() => Button(RowOf(app, "Oddział Warszawa"), ".row-operation", "Usuń"), Wait);
+        app.WaitForAssertion(() => app.InvokeAsync(() => Button(RowOf(app, "Oddział Warszawa"), ".row-operation", "Usuń")).GetAwaiter().GetResult(), Wait);
         app.WaitForAssertion(() => Assert.Contains("Jednostka budżetowa ma elementy budżetowe lub dziennika", app.Markup), Wait);
-        Button(RowOf(app, "Oddział Kraków (kopia)"), ".row-operation", "Usuń");
+        app.InvokeAsync(() => Button(RowOf(app, "Oddział Kraków (kopia)"), ".row-operation", "Usuń")).GetAwaiter().GetResult();
         // B6.4: the list reloads without the deleted unit.
         app.WaitForAssertion(() => Assert.Equal(new[] { "Warszawa", "Kraków" }, Column(app, 1)), Wait);
         Assert.DoesNotContain(Store.Branches, b => b.BranchId == 4);
@@ -165,7 +165,7 @@ public class CompanyTests : AppTest
 
     static IElement RowOf(IRenderedComponent<App> pApp, string pText) => pApp.FindAll("tbody tr").First(r => r.TextContent.Contains(pText));
 
-    static void Row(IRenderedComponent<App> pApp, string pText) => RowOf(pApp, pText).QuerySelector("td")!.Click();
+    static void Row(IRenderedComponent<App> pApp, string pText) => pApp.InvokeAsync(() => RowOf(pApp, pText).QuerySelector("td")!.Click()).GetAwaiter().GetResult();
 
     /// <summary>The text of column pIndex of each data row, the row-select column not counted.</summary>
     static IEnumerable<string> Column(IRenderedComponent<App> pApp, int pIndex) => pApp.FindAll("tbody tr")

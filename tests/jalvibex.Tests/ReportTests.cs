@@ -65,10 +65,11 @@ public class ReportTests : AppTest
     public void Report_list_filters_by_active_and_year_and_opens_a_report()
     {
         var app = SignedIn("/reports");
-        app.WaitForAssertion(() => Assert.Equal(new[] { "Plan dzienny 2026", "Plan dzienny 2026 - korekta" }, Rows(app).Select(r => r.Children[2].TextContent)), Wait);
-
-        app.Find(".mud-toolbar input[type=checkbox]").Change(true);
         app.WaitForAssertion(() => Assert.Equal(new[] { "Plan dzienny 2026" }, Rows(app).Select(r => r.Children[2].TextContent)), Wait);
+
+        app.Find(".mud-toolbar input[type=checkbox]").Change(false);
+        app.WaitForAssertion(() => Assert.Equal(new[] { "Plan dzienny 2026", "Plan dzienny 2026 - korekta" }, Rows(app).Select(r => r.Children[2].TextContent)), Wait);
+        app.Find(".mud-toolbar input[type=checkbox]").Change(true);
 
         Choose(app, "Rok", "2025");
         app.WaitForAssertion(() => Assert.Equal(new[] { "Plan dzienny 2025" }, Rows(app).Select(r => r.Children[2].TextContent)), Wait);

@@ -24,10 +24,6 @@ public enum enumFilterType
     eText,
     eCheckbox,
     eSelect,
-    Bool,
-    boolean,
-    eBool,
-    fCheckBox,
     eTextContains,
     eParam2,
     eBig,
@@ -35,5 +31,10 @@ public enum enumFilterType
     eGreaterOrEqualNumeric,
     eRangeLong,
     eList,
-    fSelectInt
+    fSelectInt,
+    // Other spellings of the checkbox kind, as the pages write it.
+    Bool = eCheckbox,
+    boolean = eCheckbox,
+    eBool = eCheckbox,
+    fCheckBox = eCheckbox
 }
