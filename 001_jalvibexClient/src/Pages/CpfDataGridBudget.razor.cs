@@ -573,7 +573,7 @@ namespace jalvibex.Client.Pages
             mFilter_selectWidok = await _gfBase.LSGet("Filter_selectWidok", "W1");
             mFilter_selectGrupowanie = await _gfBase.LSGet("Filter_selectGrupowanie", "G1");
             mFilter_selectKontener = await _gfBase.LSGet("Filter_selectKontener", "0");
-            mHideChart = await _gfBase.LSGet("Filter_onClickShowHideChart", "false") == "true";
+            mHideChart = await _gfBase.LSGet("Filter_onClickShowHideChart", "true") != "true";
 
             mSelectDataSourceTypes = await GetOptionsAsync("api/budget/getdatasourcetype");
 
@@ -1418,10 +1418,10 @@ namespace jalvibex.Client.Pages
         private async Task OnClickShowHideChart()
         {
             string myKod = "Filter_onClickShowHideChart";
-            // The new state is saved before Logic recomputes the grid height and the button label,
-            // so a reload restores it.
+            // The new state is saved (as "show chart", the key's meaning on the report pages) before
+            // Logic recomputes the grid height and the button label, so a reload restores it.
             mHideChart = !mHideChart;
-            await _gfBase.LSSet(myKod, mHideChart ? "true" : "false");
+            await _gfBase.LSSet(myKod, mHideChart ? "false" : "true");
             await Logic();
             StateHasChanged();
         }

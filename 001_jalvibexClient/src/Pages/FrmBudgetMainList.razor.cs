@@ -10,11 +10,11 @@ namespace jalvibex.Client.Pages
     /// The optional Id picks the tree node selected on open: 1 budget runs, 2 ledger data, 3 or any
     /// other value annual reports.
     /// </summary>
-    [Route("/frmBudgetMainList/{Id?}")]
+    [Route("/frmBudgetMainList/{Id:int?}")]
     public class FrmBudgetMainList: FrmDoc
     {
 
-        [Parameter] public int Id { get; set; }
+        [Parameter] public int? Id { get; set; }
 
         [Inject] private IAppDataService AppDataService { get; set; }
 
@@ -35,6 +35,8 @@ namespace jalvibex.Client.Pages
 
         private void Menu()
         {
+            FrmAddTreeItem("", "PROJECTION", "Plany budżetowe");
+            FrmAddTreeItem("", "DATA_CORE", "Dane");
             FrmAddTreeItem("DATA_CORE", "DATA_CORE_JPK_KR", "Dane z JPK_KR");
             FrmAddTreeItem("DATA_CORE", "DATA_CORE_WYKONANIE", "Wykonanie");
             FrmAddTreeItem("DATA_CORE", "DATA_CORE_POPRZEDNI", "Wykonanie poprzedni rok");
@@ -140,7 +142,7 @@ namespace jalvibex.Client.Pages
                     // The clicked row is stored globally because the ledger page reads it from
                     // there rather than from the route.
                     _gfBase._myGlobalObject = myRow;
-                    string myCode = "g_1";
+                    string myCode = "g_" + myRow.MAIN_ID;
                     
                     _navigationManager.NavigateTo($"/app/datacorejpkkr/id/{myRow.MAIN_ID}/code/{myCode}", false);
                 }

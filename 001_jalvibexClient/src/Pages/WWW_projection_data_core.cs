@@ -314,7 +314,7 @@ namespace jalvibex.Client.Pages
                                     __builder2.OpenComponent<MudBlazor.MudSwitch<bool>>(154);
                                     __builder2.AddComponentParameter(155, "Size", MudBlazor.Size.Small);
                                     __builder2.AddComponentParameter(156, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, OnClickShowHideChart));
-                                    __builder2.AddComponentParameter(157, "Checked", mShowChart);
+                                    __builder2.AddComponentParameter(157, "Value", mShowChart);
                                     __builder2.AddComponentParameter(158, "Label", "Wykres");
                                     __builder2.AddComponentParameter(159, "Color", (Color)Color.Primary);
                                     __builder2.CloseComponent();
