@@ -71,6 +71,7 @@ public static class BudgetApi
         // Annual report of a budget: P1 tree code, P2 "True" = containers only, P3 container id or "0", P4 view W1-W5, P5 layers L1-L3.
         app.MapPost("api/budget/projectiondatacorelist", (FilterDto f, Store s) =>
         {
+            f = Choices(f);
             lock (s.Lock)
             {
                 var (id, _, br) = Level(s, f.Param1);
@@ -97,6 +98,36 @@ public static class BudgetApi
             }
         });
 
+        // Actuals of the year in the code G_{run}_W_R_{year}[_C_x[_B_y]] over its branches (the run's postings are those of its year).
+        app.MapPost("api/budget/datacorelist", (FilterDto f, Store s) =>
+        {
+            f = Choices(f);
+            f.Param5 = "L3";
+            lock (s.Lock)
+            {
+                if (Level(s, f.Param1) is not (_, int y, var br)) return Results.NotFound();
+                int core = s.JpkRecords.Where(r => r.R.DATE_YEAR == y).Select(r => r.R.DATE_MONTH).DefaultIfEmpty(12).Max();
+                return Results.Ok(Report(s, f, br, y, Enumerable.Range(1, 12).Select(m => (y, m)).ToList(), core, _ => null, false));
+            }
+        });
+
+        // The accounts of the companies in the code G_{run}_J_R_{year}[_C_x[_B_y]] with the container (and element) each is mapped to;
+        // P2 "True" keeps the accounts mapped to none.
+        app.MapPost("api/budget/datacoreaccountplanlist", (FilterDto f, Store s) =>
+        {
+            lock (s.Lock)
+            {
+                var br = Level(s, f.Param1).Branches;
+                return s.JpkAccounts.Where(a => s.Branches.Any(b => br.Contains(b.BranchId) && b.CompanyId == a.CompanyId) && (f.Param2 != "True" || a.DataSourceTypeId == null))
+                    .OrderBy(a => a.CodeF).DistinctBy(a => a.CodeF).Select(a => new DataCoreAccountPlanGetDto
+                    {
+                        ACCOUNT_PLAN_CODE_F = a.CodeF, ACCOUNT_PLAN_NAME_F = a.NameF,
+                        DATA_SOURCE_TYPE_NAME_F = string.Join(" - ", new[] { s.DataSourceTypes.FirstOrDefault(t => t.Id == a.DataSourceTypeId)?.NameF,
+                            s.DataSourceTypePos.FirstOrDefault(p => p.Code == a.PosCode)?.NameF }.OfType<string>())
+                    }).ToList();
+            }
+        });
+
         app.MapPost("api/dictionary/datatype", (FilterDto f, Store s) => { lock (s.Lock) return DataType(s, f); });
 
         // The JPK_KR postings of a branch and month on the accounts mapped to a container (P5 "0") or to one of its elements.
@@ -120,6 +151,17 @@ public static class BudgetApi
         long? After(string k) { int i = Array.IndexOf(p, k, 2); return i > 0 && i + 1 < p.Length && long.TryParse(p[i + 1], out var v) ? v : null; }
         long? c = After("c"), b = After("b"), y = After("r");
         return (id, (int?)y, s.Branches.Where(x => (c == null || x.CompanyId == c) && (b == null || x.BranchId == b)).Select(x => x.BranchId).ToHashSet());
+    }
+
+    // The choices of the grids in the frame pages: CpfDataGridBudget sends its filters first (P1 the tree code, then checkboxes such as
+    // "containers only"), then grouping, container and view (W1-W4), no layers; the budget run's plan grid sends the tree code only
+    // (the plan: the forecast, with elements).
+    static FilterDto Choices(FilterDto f)
+    {
+        var p = new[] { f.Param1, f.Param2, f.Param3, f.Param4, f.Param5, f.Param6, f.Param7, f.Param8, f.Param9 }.TakeWhile(x => x != null).ToList();
+        if (p.Count == 1) return new FilterDto { Param1 = p[0], Param2 = "False", Param3 = "0", Param4 = "W1", Param5 = "PLAN" };
+        if (p.Count < 4 || p[^1] is not ("W1" or "W2" or "W3" or "W4")) return f;
+        return new FilterDto { Param1 = p[0], Param2 = p.Skip(1).SkipLast(2).Contains("True") ? "True" : "False", Param3 = p[^2], Param4 = p[^1], Param5 = "L1" };
     }
 
     // Monthly values of a container (code null) or of its element over the branches, on one layer: 0 the year before and 1 the year itself
@@ -167,7 +209,7 @@ public static class BudgetApi
             .Where(t => f.Param4 switch { "W3" => t == lastMargin, "W4" => t.ValType == "W", "W5" => t.ValType == "M", _ => true })
             .SelectMany(t => s.DataSourceTypePos.Where(p => f.Param2 == "False" && p.DataSourceTypeId == t.Id && years.Contains(p.DateYear ?? 0) && br.Contains(p.BranchId ?? 0))
                 .OrderBy(p => p.PosNr).ThenBy(p => p.DataSourceTypePosId).GroupBy(p => p.Code).Select(g => g.First()).Prepend(null).Select(p => (T: t, P: p)));
-        int[] layers = f.Param5 switch { "L2" => new[] { 1, 2 }, "L3" => new[] { 1 }, _ => new[] { 0, 1, 2 } };
+        int[] layers = f.Param5 switch { "L2" => new[] { 1, 2 }, "L3" => new[] { 1 }, "PLAN" => new[] { 2 }, _ => new[] { 0, 1, 2 } };
         var rows = new List<Dictionary<string, object?>>();
         int block = 0;
         foreach (var (t, p) in blocks)
@@ -220,7 +262,7 @@ public static class BudgetApi
         long.TryParse(f.Param2, out var t); long.TryParse(f.Param3, out var p);
         bool month = f.Param1 == "DATA_MONTH_TYPE";
         var c = month ? s.DataMonthTypes.Where(x => x.Id == t).Select(x => new { x.NameF, x.Code, x.ValType }).FirstOrDefault()
-                      : s.DataSourceTypes.Where(x => x.Id == t).Select(x => new { x.NameF, x.Code, x.ValType }).FirstOrDefault();
+                      : s.DataSourceTypes.Where(x => x.Id == t).Select(x => new { x.NameF, x.Code, ValType = (string?)x.ValType }).FirstOrDefault();
         var els = month ? s.DataMonthTypePos.Where(x => x.DataMonthTypeId == t).Select(x => new { Id = x.DataMonthTypePosId, x.NameF, x.Code, x.DataSourceCategoryId, x.BranchId, x.DateYear })
                         : s.DataSourceTypePos.Where(x => x.DataSourceTypeId == t).Select(x => new { Id = x.DataSourceTypePosId ?? 0, x.NameF, x.Code, x.DataSourceCategoryId, x.BranchId, x.DateYear });
         if (c == null) return new SimpleResponse { ValueString1 = "", ValueString2 = "" };

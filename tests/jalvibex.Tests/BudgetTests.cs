@@ -4,6 +4,7 @@ using Bunit;
 using dto;
 using jalvibex.Client;
 using Microsoft.AspNetCore.Components.Web;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.JSInterop;
 
 namespace jalvibex.Tests;
@@ -52,24 +53,27 @@ public class BudgetTests : AppTest
         Choose(app, "Rok", "2026");
         app.WaitForAssertion(() => Assert.Contains("Budżet 2026 - korekta Warszawa", app.Markup), Wait);
         Assert.DoesNotContain("Budżet 2025", app.Markup);
-        app.FindAll(".mud-toolbar input[type=checkbox]").Single().Change(true);
+        app.WaitForAssertion(() => app.FindAll(".mud-toolbar input[type=checkbox]").Single().Change(true), Wait);
         app.WaitForAssertion(() => Assert.DoesNotContain("korekta Warszawa", app.Markup), Wait);
         Choose(app, "Rok", "2025");
         app.WaitForAssertion(() => Assert.Contains("Budżet 2025", app.Markup), Wait);
-        app.FindAll(".mud-table-body td").First(e => e.TextContent == "Budżet 2025").Click();
+        app.WaitForAssertion(() => app.FindAll(".mud-table-body td").First(e => e.TextContent == "Budżet 2025").Click(), Wait);
         app.WaitForAssertion(() => Assert.EndsWith("/app/roczne/id/50/code/g_50", Navigation.Uri), Wait);
     }
 
     [Fact]
-    public void Budget_list_with_an_id_opens_the_budget_runs_and_the_periodic_reports()
+    public void Budget_run_from_the_list_shows_its_header_and_a_branchs_plan()
     {
         var app = SignedIn("/frmBudgetMainList/1");
         app.WaitForAssertion(() => Assert.Contains("Budżet 2025", app.Markup), Wait);
-        Assert.Contains("Budżet 2026 - korekta Warszawa", app.Markup);
-        app.FindAll("p").First(e => e.TextContent == "Sprawozdania okresowe").Click();
-        app.WaitForAssertion(() => Assert.Contains("Rok obrotowy 2025/2026", app.Markup), Wait);
-        app.FindAll(".mud-table-body td").First(e => e.TextContent == "Okres 2025-2026").Click();
-        app.WaitForAssertion(() => Assert.EndsWith("/app/group/id/1/code/g_1", Navigation.Uri), Wait);
+        app.WaitForAssertion(() => app.FindAll(".mud-table-body td").First(e => e.TextContent == "Budżet 2026").Click(), Wait);
+        app.WaitForAssertion(() => Assert.Contains("Sprawozdanie budżetowe: Budżet 2026 wersja 1", app.Find(".mud-breadcrumbs").TextContent), Wait);
+        Assert.Equal(new[] { true, false, true }, app.FindAll(".mud-checkbox input").Select(e => e.HasAttribute("checked")));
+        Assert.EndsWith("/frmProjectionEdit/51", Navigation.Uri);
+        app.WaitForAssertion(() => app.FindAll("p").First(e => e.TextContent == "Oddział Warszawa").Click(), Wait);
+        var plan = Store.ProjectionForecasts.Where(f => f.H == 51 && Store.DataSourceTypePos.Any(p => p.DataSourceTypePosId == f.P && p.BranchId == 1 && p.Code == "PRZ_USL")).Sum(f => f.M.Sum());
+        app.WaitForAssertion(() => Assert.Equal(plan.ToString("N0"), app.FindAll(".mud-table-body tr").First(r => r.TextContent.StartsWith("Sprzedaż usług")).QuerySelectorAll("td")[2].TextContent), Wait);
+        Assert.DoesNotContain("Wykonanie", app.Find(".mud-table-body").TextContent);
     }
 
     [Fact]
@@ -100,10 +104,14 @@ public class BudgetTests : AppTest
     [Fact]
     public void Periodic_report_spans_its_months_with_each_years_figures()
     {
-        var app = SignedIn("/app/group/id/1/code/g_1_c_1_b_1");
-        app.WaitForAssertion(() => Assert.Contains("OKRES 2025-2026 - ODDZIAŁ WARSZAWA", app.Markup), Wait);
+        var app = SignedIn("/frmBudgetMainList");
+        app.WaitForAssertion(() => Assert.Contains(app.FindAll(".mud-input-control.mud-select"), e => e.TextContent.Contains("Rok")), Wait);
+        app.WaitForAssertion(() => app.FindAll("p").First(e => e.TextContent == "Sprawozdania okresowe").Click(), Wait);
+        app.WaitForAssertion(() => app.FindAll(".mud-table-body td").First(e => e.TextContent == "Okres 2025-2026").Click(), Wait);
+        app.WaitForAssertion(() => Assert.Contains("OKRES 2025-2026 - GRUPA KAPITAŁOWA", app.Markup), Wait);
+        Assert.EndsWith("/app/group/id/1/code/g_1", Navigation.Uri);
         app.WaitForAssertion(() => app.Find(".mud-table-row-expander").Click(), Wait);
-        app.WaitForAssertion(() => Assert.Equal((Revenue(2025, 1) + Revenue(2026, 1)).ToString("N0"), Cell(app, "Przychody ze sprzedaży", "Wykonanie", 3)), Wait);
+        app.WaitForAssertion(() => Assert.Equal((Revenue(2025, 1, 2, 3) + Revenue(2026, 1, 2, 3)).ToString("N0"), Cell(app, "Przychody ze sprzedaży", "Wykonanie", 3)), Wait);
     }
 
     [Fact]
@@ -129,10 +137,80 @@ public class BudgetTests : AppTest
         Assert.Contains($"Winien {march.Sum(r => r.VAL_WINNIEN):#,##0.00}", dialog);
         Assert.Contains($"Ma {march.Sum(r => r.VAL_MA):#,##0.00}", dialog);
         Assert.Equal(3, march.Count);
-        app.FindAll(".mud-dialog button").First(e => e.TextContent.Contains("Plik CSV")).Click();
+        app.WaitForAssertion(() => app.FindAll(".mud-dialog button").First(e => e.TextContent.Contains("Plik CSV")).Click(), Wait);
         app.WaitForAssertion(() => Assert.Equal("DataCoreAccountPlanRecord.csv", JSInterop.Invocations["downloadFileFromStream"].Single().Arguments[0]), Wait);
         Assert.Equal(4, csv.Trim().Split('\n').Length);
         Assert.Contains("702-01;Przychody ze sprzedaży usług;RU/03/2026/2;0.00;", csv);
+    }
+
+    [Fact]
+    public void Annual_report_in_the_frame_keeps_the_chart_choice_and_opens_the_postings()
+    {
+        var app = SignedIn("/app/roczne/id/51/code/g_51");
+        app.WaitForAssertion(() => app.Find(".mud-switch input").Click(), Wait);
+        app.WaitForAssertion(() => Assert.Empty(app.FindAll(".apexcharts-stub")), Wait);
+        Navigation.NavigateTo("/frmProjectionDataCoreEdit/51");
+        app.WaitForAssertion(() => app.FindAll("p").First(e => e.TextContent == "Oddział Kraków").Click(), Wait);
+        app.WaitForAssertion(() => Assert.Equal(Revenue(2026, 2).ToString("N0"), Cell(app, "Przychody ze sprzedaży", "Wykonanie", 3)), Wait);
+        Assert.Contains("Pokaż wykres", app.Markup);
+        Assert.Empty(app.FindAll(".apexcharts-stub"));
+        DoubleClick(app, "Koszty bezpośrednie", "Wykonanie", 16);
+        app.WaitForAssertion(() => Assert.Contains("LP/01/2026/2", app.Find(".mud-dialog").TextContent), Wait);
+    }
+
+    [Fact]
+    public void Ledger_page_lists_the_accounts_with_their_filter_and_the_actuals_of_both_years()
+    {
+        // the JPK_KR row the budget list's click leaves for the page
+        Services.GetRequiredService<jalvibex.Client.FrameWork.gfBase>()._myGlobalObject = new MainListGetDto { MAIN_ID = 7, DATE_YEAR = 2026 };
+        var app = SignedIn("/frmDataCoreEdit/7");
+        app.WaitForAssertion(() => app.FindAll("p").First(e => e.TextContent == "Wartości z JPK_KR").Click(), Wait);
+        app.WaitForAssertion(() => Assert.Contains("Przychody ze sprzedaży - Sprzedaż usług", app.Markup), Wait);
+        Assert.Contains("130-01", app.Markup);
+        app.WaitForAssertion(() => app.Find(".mud-checkbox input").Change(true), Wait);
+        app.WaitForAssertion(() => Assert.Contains("402-01", app.Markup), Wait);
+        Assert.DoesNotContain("701-01", app.Markup);
+        app.WaitForAssertion(() => app.FindAll("p").First(e => e.TextContent == "Wykonanie poprzedni rok").Click(), Wait);
+        app.WaitForAssertion(() => Assert.Equal(Revenue(2025, 1, 2, 3).ToString("N0"), Cell(app, "Przychody ze sprzedaży", "", 2)), Wait);
+        app.WaitForAssertion(() => app.FindAll("p").First(e => e.TextContent == "Wykonanie").Click(), Wait);
+        app.WaitForAssertion(() => Assert.Equal(Revenue(2026, 1, 2, 3).ToString("N0"), Cell(app, "Przychody ze sprzedaży", "", 2)), Wait);
+    }
+
+    [Fact]
+    public void Test_page_shows_its_chart_and_a_grid_whose_checkbox_keeps_containers_only()
+    {
+        var app = SignedIn("/test/51");
+        app.WaitForAssertion(() => app.FindAll("p").First(e => e.TextContent == "Oddział Kraków").Click(), Wait);
+        app.WaitForAssertion(() => Assert.Contains("Styczeń", app.Find("table[data-series=Prognoza]").TextContent), Wait);
+        Choose(app, "Grupowanie", "Z elementami budżetowymi");
+        app.WaitForAssertion(() => Assert.Contains("Sprzedaż usług", app.Markup), Wait);
+        app.WaitForAssertion(() => app.FindAll(".mud-checkbox input").Single().Change(true), Wait);
+        app.WaitForAssertion(() => Assert.DoesNotContain("Sprzedaż usług", app.Markup), Wait);
+        Assert.Contains("Przychody ze sprzedaży", app.Markup);
+    }
+
+    [Fact]
+    public async Task Upper_case_codes_of_the_frame_pages_and_their_layouts()
+    {
+        // the plan grid sends the tree code only: the forecast, with elements
+        var plan = await Annual("G_51_C_1_B_1", null!, null!, null!, null!);
+        Assert.All(plan, r => Assert.Equal(2, r.F_DONE));
+        Assert.Equal(Store.ProjectionForecasts.Where(f => f.H == 51 && Store.DataSourceTypePos.Any(p => p.DataSourceTypePosId == f.P && p.BranchId == 1)).Sum(f => f.M.Sum()),
+            plan.Where(r => r.DATA_SOURCE_TYPE_POS_ID != null).Sum(r => r.PY));
+        // the frame's grid: its filters (here a "containers only" checkbox), then grouping, container and view, and no layers
+        var frame = await Report<ProjectionDataCoreGetDto>("api/budget/projectiondatacorelist", "G_51_C_1", "False", "False", "1", "W1");
+        Assert.Equal(9, frame.Count);
+        Assert.Equal(new[] { 0, 1, 2 }, frame.Take(3).Select(r => r.F_DONE));
+        var containers = await Report<ProjectionDataCoreGetDto>("api/budget/projectiondatacorelist", "G_51_C_1", "True", "False", "1", "W1");
+        Assert.Equal(3, containers.Count);
+        // actuals of a run's year and of the year before, and the accounts with their mapping
+        var actuals = await Report<ProjectionDataCoreGetDto>("api/budget/datacorelist", "G_7_W_R_2025_C_2", "True", "0", "W1", null!);
+        Assert.All(actuals, r => Assert.Equal(1, r.F_DONE));
+        Assert.Equal(Revenue(2025, 3), actuals.Single(r => r.DATA_SOURCE_TYPE == "P").PY);
+        var accounts = await Report<DataCoreAccountPlanGetDto>("api/budget/datacoreaccountplanlist", "G_7_J_R_2026_C_2_B_3", "False", null!, null!, null!);
+        Assert.Equal(6, accounts.Count);
+        Assert.Equal("Koszty bezpośrednie - Wynagrodzenia", accounts.Single(a => a.ACCOUNT_PLAN_CODE_F == "404-01").DATA_SOURCE_TYPE_NAME_F);
+        Assert.Equal(new[] { "130-01", "402-01" }, (await Report<DataCoreAccountPlanGetDto>("api/budget/datacoreaccountplanlist", "G_7_J_R_2026_C_2", "True", null!, null!, null!)).Select(a => a.ACCOUNT_PLAN_CODE_F));
     }
 
     [Fact]

@@ -263,6 +263,18 @@ namespace jalvibex.Client.Pages
                             __builder3.AddComponentParameter(82, "xs", (int)(12));
                             __builder3.AddComponentParameter(83, "sm", (int)(2));
                             __builder3.AddComponentParameter(84, "Class", "pa-4");
+                            // The page's visible checkbox filters; a change goes to onClickCheckBox.
+                            __builder3.AddAttribute(222, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder4) => {
+                                foreach (DataGridFilter myFilter in mDataGridFilters.Where(f => f.IsVisible && f.Type == enumFilterType.eBool))
+                                {
+                                    __builder4.OpenComponent<MudCheckBox<bool>>(223);
+                                    __builder4.AddComponentParameter(224, "Label", myFilter.Title);
+                                    __builder4.AddComponentParameter(225, "Value", myFilter.ValueBool);
+                                    __builder4.AddComponentParameter(226, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<bool>(this, (v) => { myFilter.ValueBool = v; return onClickCheckBox(myFilter.Code!, v); }));
+                                    __builder4.CloseComponent();
+                                }
+                            }
+                            ));
                             __builder3.CloseComponent();
                             __builder3.AddMarkupContent(85, "\n                    ");
                             __builder3.OpenComponent<MudItem>(86);

@@ -139,8 +139,8 @@ public class CptBudgetHeader : CpnBase
         b.OpenComponent<CpnCheckBox<bool>>(0);
         b.AddComponentParameter(1, "ReadOnly", mReadOnly);
         b.AddComponentParameter(2, "Label", label);
-        b.AddComponentParameter(3, "Checked", value);
-        b.AddComponentParameter(4, "CheckedChanged", EventCallback.Factory.Create<bool>(this, setter));
+        b.AddComponentParameter(3, "Value", value);
+        b.AddComponentParameter(4, "ValueChanged", EventCallback.Factory.Create<bool>(this, setter));
         b.CloseComponent();
     };
 

@@ -93,6 +93,8 @@ namespace jalvibex.Client.Pages
                     // "G_5_W_R_2023_B1".
                     string myC = "G_" + Id + "_" + pTreeCode;
                     FrmAddGridFilter("TreeCode", "TreeCode", enumFilterType.eTextContains, false, myC);
+                    // The account list's checkbox (CpfDataCoreAccountPlan shows visible "boolean" filters).
+                    FrmAddGridFilter("Tylko konta bez przypisania", "NOMAPING", enumFilterType.boolean, true, "False");
                 }
                 if (myCode[0] == "W")
                 {
@@ -142,7 +144,7 @@ namespace jalvibex.Client.Pages
                 }
                 if (myCode[0] == "W")
                 {
-                    await FrmLoadCpf<CpfDataGridBudget>("api/budget/datacorelist");
+                    await FrmLoadCpf<CpfDataGridBudget>("api/budget/datacorelist", Id, "SPR_ROCZNE", pTreeCode);
                 }
             }
         }

@@ -91,8 +91,8 @@ namespace jalvibex.Client.Pages
         }
 
         /// <summary>
-        /// Only the header node loads data; for branch nodes the columns and filter are set up but
-        /// no rows are fetched here.
+        /// The header node loads the header card; the other nodes load the plan rows for the columns
+        /// and tree-code filter set up in FrmTreeChange.
         /// </summary>
         protected override async Task FrmLoadData(string pTreeCode)
         {
@@ -102,6 +102,7 @@ namespace jalvibex.Client.Pages
             }
             else
             {
+                await FrmLoadDataGrid("api/budget/projectiondatacorelist", typeof(ProjectionDataCoreGetDto));
             }
         }
     }

@@ -237,7 +237,7 @@ namespace jalvibex.Client.Pages
                 }
                 else
                 {
-                    await FrmLoadCpf<CpfDataGridBudget>("api/budget/projectiondatacorelist");
+                    await FrmLoadCpf<CpfDataGridBudget>("api/budget/projectiondatacorelist", Id, "SPR_ROCZNE", pTreeCode);
                 }
             }
 
