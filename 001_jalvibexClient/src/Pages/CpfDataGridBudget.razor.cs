@@ -263,6 +263,18 @@ namespace jalvibex.Client.Pages
                             __builder3.AddComponentParameter(82, "xs", (int)(12));
                             __builder3.AddComponentParameter(83, "sm", (int)(2));
                             __builder3.AddComponentParameter(84, "Class", "pa-4");
+                            // The page's visible checkbox filters; a change goes to onClickCheckBox.
+                            __builder3.AddAttribute(222, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder4) => {
+                                foreach (DataGridFilter myFilter in mDataGridFilters.Where(f => f.IsVisible && f.Type == enumFilterType.eBool))
+                                {
+                                    __builder4.OpenComponent<MudCheckBox<bool>>(223);
+                                    __builder4.AddComponentParameter(224, "Label", myFilter.Title);
+                                    __builder4.AddComponentParameter(225, "Value", myFilter.ValueBool);
+                                    __builder4.AddComponentParameter(226, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<bool>(this, (v) => { myFilter.ValueBool = v; return onClickCheckBox(myFilter.Code!, v); }));
+                                    __builder4.CloseComponent();
+                                }
+                            }
+                            ));
                             __builder3.CloseComponent();
                             __builder3.AddMarkupContent(85, "\n                    ");
                             __builder3.OpenComponent<MudItem>(86);
@@ -573,7 +585,7 @@ namespace jalvibex.Client.Pages
             mFilter_selectWidok = await _gfBase.LSGet("Filter_selectWidok", "W1");
             mFilter_selectGrupowanie = await _gfBase.LSGet("Filter_selectGrupowanie", "G1");
             mFilter_selectKontener = await _gfBase.LSGet("Filter_selectKontener", "0");
-            mHideChart = await _gfBase.LSGet("Filter_onClickShowHideChart", "false") == "true";
+            mHideChart = await _gfBase.LSGet("Filter_onClickShowHideChart", "true") != "true";
 
             mSelectDataSourceTypes = await GetOptionsAsync("api/budget/getdatasourcetype");
 
@@ -1418,10 +1430,10 @@ namespace jalvibex.Client.Pages
         private async Task OnClickShowHideChart()
         {
             string myKod = "Filter_onClickShowHideChart";
-            // The new state is saved before Logic recomputes the grid height and the button label,
-            // so a reload restores it.
+            // The new state is saved (as "show chart", the key's meaning on the report pages) before
+            // Logic recomputes the grid height and the button label, so a reload restores it.
             mHideChart = !mHideChart;
-            await _gfBase.LSSet(myKod, mHideChart ? "true" : "false");
+            await _gfBase.LSSet(myKod, mHideChart ? "false" : "true");
             await Logic();
             StateHasChanged();
         }
