@@ -51,13 +51,16 @@ public class BudgetTests : AppTest
         Assert.Contains("Plany budżetowe", app.Markup);
         Assert.Contains("Dane z JPK_KR", app.Markup);
         Choose(app, "Rok", "2026");
-        app.WaitForAssertion(() => Assert.Contains("Budżet 2026 - korekta Warszawa", app.Markup), Wait);
+        app.WaitForAssertion(() => Assert.Contains("Budżet 2026", app.Markup), Wait);
+        Assert.DoesNotContain("korekta Warszawa", app.Markup);
         Assert.DoesNotContain("Budżet 2025", app.Markup);
-        app.WaitForAssertion(() => app.FindAll(".mud-toolbar input[type=checkbox]").Single().Change(true), Wait);
+        app.WaitForAssertion(() => app.InvokeAsync(() => app.FindAll(".mud-toolbar input[type=checkbox]").Single().Change(false)).GetAwaiter().GetResult(), Wait);
+        app.WaitForAssertion(() => Assert.Contains("Budżet 2026 - korekta Warszawa", app.Markup), Wait);
+        app.WaitForAssertion(() => app.InvokeAsync(() => app.FindAll(".mud-toolbar input[type=checkbox]").Single().Change(true)).GetAwaiter().GetResult(), Wait);
         app.WaitForAssertion(() => Assert.DoesNotContain("korekta Warszawa", app.Markup), Wait);
         Choose(app, "Rok", "2025");
         app.WaitForAssertion(() => Assert.Contains("Budżet 2025", app.Markup), Wait);
-        app.WaitForAssertion(() => app.FindAll(".mud-table-body td").First(e => e.TextContent == "Budżet 2025").Click(), Wait);
+        app.WaitForAssertion(() => app.InvokeAsync(() => app.FindAll(".mud-table-body td").First(e => e.TextContent == "Budżet 2025").Click()).GetAwaiter().GetResult(), Wait);
         app.WaitForAssertion(() => Assert.EndsWith("/app/roczne/id/50/code/g_50", Navigation.Uri), Wait);
     }
 
@@ -66,11 +69,11 @@ public class BudgetTests : AppTest
     {
         var app = SignedIn("/frmBudgetMainList/1");
         app.WaitForAssertion(() => Assert.Contains("Budżet 2025", app.Markup), Wait);
-        app.WaitForAssertion(() => app.FindAll(".mud-table-body td").First(e => e.TextContent == "Budżet 2026").Click(), Wait);
+        app.WaitForAssertion(() => app.InvokeAsync(() => app.FindAll(".mud-table-body td").First(e => e.TextContent == "Budżet 2026").Click()).GetAwaiter().GetResult(), Wait);
         app.WaitForAssertion(() => Assert.Contains("Sprawozdanie budżetowe: Budżet 2026 wersja 1", app.Find(".mud-breadcrumbs").TextContent), Wait);
         Assert.Equal(new[] { true, false, true }, app.FindAll(".mud-checkbox input").Select(e => e.HasAttribute("checked")));
         Assert.EndsWith("/frmProjectionEdit/51", Navigation.Uri);
-        app.WaitForAssertion(() => app.FindAll("p").First(e => e.TextContent == "Oddział Warszawa").Click(), Wait);
+        app.WaitForAssertion(() => app.InvokeAsync(() => app.FindAll("p").First(e => e.TextContent == "Oddział Warszawa").Click()).GetAwaiter().GetResult(), Wait);
         var plan = Store.ProjectionForecasts.Where(f => f.H == 51 && Store.DataSourceTypePos.Any(p => p.DataSourceTypePosId == f.P && p.BranchId == 1 && p.Code == "PRZ_USL")).Sum(f => f.M.Sum());
         app.WaitForAssertion(() => Assert.Equal(plan.ToString("N0"), app.FindAll(".mud-table-body tr").First(r => r.TextContent.StartsWith("Sprzedaż usług")).QuerySelectorAll("td")[2].TextContent), Wait);
         Assert.DoesNotContain("Wykonanie", app.Find(".mud-table-body").TextContent);
@@ -95,7 +98,7 @@ public class BudgetTests : AppTest
         var app = SignedIn("/app/roczne/id/51/code/g_51_c_1_b_1");
         app.WaitForAssertion(() => Assert.Equal(Revenue(2026, 1).ToString("N0"), Cell(app, "Przychody ze sprzedaży", "Wykonanie", 3)), Wait);
         var january = Store.JpkRecords.Where(r => r.BranchId == 1 && r.R.DATE_YEAR == 2026 && r.R.DATE_MONTH == 1 && r.R.ACCOUNT_PLAN_CODE_F.StartsWith("70")).Sum(r => r.R.VAL_MA - r.R.VAL_WINNIEN);
-        app.WaitForAssertion(() => Row(app, "Przychody ze sprzedaży", "Poprzednio").Click(new MouseEventArgs { Detail = 1 }), Wait);
+        app.WaitForAssertion(() => app.InvokeAsync(() => Row(app, "Przychody ze sprzedaży", "Poprzednio").Click(new MouseEventArgs { Detail = 1 })).GetAwaiter().GetResult(), Wait);
         app.WaitForAssertion(() => Assert.Contains(january.ToString("N0"), app.Find("table[data-series=Wykonanie]").TextContent), Wait);
         Assert.Contains("Przychody ze sprzedaży", app.Find(".apexcharts-title").TextContent);
         Assert.True(app.Find(".mud-switch input").HasAttribute("checked"));
@@ -106,11 +109,11 @@ public class BudgetTests : AppTest
     {
         var app = SignedIn("/frmBudgetMainList");
         app.WaitForAssertion(() => Assert.Contains(app.FindAll(".mud-input-control.mud-select"), e => e.TextContent.Contains("Rok")), Wait);
-        app.WaitForAssertion(() => app.FindAll("p").First(e => e.TextContent == "Sprawozdania okresowe").Click(), Wait);
-        app.WaitForAssertion(() => app.FindAll(".mud-table-body td").First(e => e.TextContent == "Okres 2025-2026").Click(), Wait);
+        app.WaitForAssertion(() => app.InvokeAsync(() => app.FindAll("p").First(e => e.TextContent == "Sprawozdania okresowe").Click()).GetAwaiter().GetResult(), Wait);
+        app.WaitForAssertion(() => app.InvokeAsync(() => app.FindAll(".mud-table-body td").First(e => e.TextContent == "Okres 2025-2026").Click()).GetAwaiter().GetResult(), Wait);
         app.WaitForAssertion(() => Assert.Contains("OKRES 2025-2026 - GRUPA KAPITAŁOWA", app.Markup), Wait);
         Assert.EndsWith("/app/group/id/1/code/g_1", Navigation.Uri);
-        app.WaitForAssertion(() => app.Find(".mud-table-row-expander").Click(), Wait);
+        app.WaitForAssertion(() => app.InvokeAsync(() => app.Find(".mud-table-row-expander").Click()).GetAwaiter().GetResult(), Wait);
         app.WaitForAssertion(() => Assert.Equal((Revenue(2025, 1, 2, 3) + Revenue(2026, 1, 2, 3)).ToString("N0"), Cell(app, "Przychody ze sprzedaży", "Wykonanie", 3)), Wait);
     }
 
@@ -137,7 +140,7 @@ public class BudgetTests : AppTest
         Assert.Contains($"Winien {march.Sum(r => r.VAL_WINNIEN):#,##0.00}", dialog);
         Assert.Contains($"Ma {march.Sum(r => r.VAL_MA):#,##0.00}", dialog);
         Assert.Equal(3, march.Count);
-        app.WaitForAssertion(() => app.FindAll(".mud-dialog button").First(e => e.TextContent.Contains("Plik CSV")).Click(), Wait);
+        app.WaitForAssertion(() => app.InvokeAsync(() => app.FindAll(".mud-dialog button").First(e => e.TextContent.Contains("Plik CSV")).Click()).GetAwaiter().GetResult(), Wait);
         app.WaitForAssertion(() => Assert.Equal("DataCoreAccountPlanRecord.csv", JSInterop.Invocations["downloadFileFromStream"].Single().Arguments[0]), Wait);
         Assert.Equal(4, csv.Trim().Split('\n').Length);
         Assert.Contains("702-01;Przychody ze sprzedaży usług;RU/03/2026/2;0.00;", csv);
@@ -147,10 +150,10 @@ public class BudgetTests : AppTest
     public void Annual_report_in_the_frame_keeps_the_chart_choice_and_opens_the_postings()
     {
         var app = SignedIn("/app/roczne/id/51/code/g_51");
-        app.WaitForAssertion(() => app.Find(".mud-switch input").Click(), Wait);
+        app.WaitForAssertion(() => app.InvokeAsync(() => app.Find(".mud-switch input").Click()).GetAwaiter().GetResult(), Wait);
         app.WaitForAssertion(() => Assert.Empty(app.FindAll(".apexcharts-stub")), Wait);
         Navigation.NavigateTo("/frmProjectionDataCoreEdit/51");
-        app.WaitForAssertion(() => app.FindAll("p").First(e => e.TextContent == "Oddział Kraków").Click(), Wait);
+        app.WaitForAssertion(() => app.InvokeAsync(() => app.FindAll("p").First(e => e.TextContent == "Oddział Kraków").Click()).GetAwaiter().GetResult(), Wait);
         app.WaitForAssertion(() => Assert.Equal(Revenue(2026, 2).ToString("N0"), Cell(app, "Przychody ze sprzedaży", "Wykonanie", 3)), Wait);
         Assert.Contains("Pokaż wykres", app.Markup);
         Assert.Empty(app.FindAll(".apexcharts-stub"));
@@ -164,15 +167,15 @@ public class BudgetTests : AppTest
         // the JPK_KR row the budget list's click leaves for the page
         Services.GetRequiredService<jalvibex.Client.FrameWork.gfBase>()._myGlobalObject = new MainListGetDto { MAIN_ID = 7, DATE_YEAR = 2026 };
         var app = SignedIn("/frmDataCoreEdit/7");
-        app.WaitForAssertion(() => app.FindAll("p").First(e => e.TextContent == "Wartości z JPK_KR").Click(), Wait);
+        app.WaitForAssertion(() => app.InvokeAsync(() => app.FindAll("p").First(e => e.TextContent == "Wartości z JPK_KR").Click()).GetAwaiter().GetResult(), Wait);
         app.WaitForAssertion(() => Assert.Contains("Przychody ze sprzedaży - Sprzedaż usług", app.Markup), Wait);
         Assert.Contains("130-01", app.Markup);
-        app.WaitForAssertion(() => app.Find(".mud-checkbox input").Change(true), Wait);
+        app.WaitForAssertion(() => app.InvokeAsync(() => app.Find(".mud-checkbox input").Change(true)).GetAwaiter().GetResult(), Wait);
         app.WaitForAssertion(() => Assert.Contains("402-01", app.Markup), Wait);
         Assert.DoesNotContain("701-01", app.Markup);
-        app.WaitForAssertion(() => app.FindAll("p").First(e => e.TextContent == "Wykonanie poprzedni rok").Click(), Wait);
+        app.WaitForAssertion(() => app.InvokeAsync(() => app.FindAll("p").First(e => e.TextContent == "Wykonanie poprzedni rok").Click()).GetAwaiter().GetResult(), Wait);
         app.WaitForAssertion(() => Assert.Equal(Revenue(2025, 1, 2, 3).ToString("N0"), Cell(app, "Przychody ze sprzedaży", "", 2)), Wait);
-        app.WaitForAssertion(() => app.FindAll("p").First(e => e.TextContent == "Wykonanie").Click(), Wait);
+        app.WaitForAssertion(() => app.InvokeAsync(() => app.FindAll("p").First(e => e.TextContent == "Wykonanie").Click()).GetAwaiter().GetResult(), Wait);
         app.WaitForAssertion(() => Assert.Equal(Revenue(2026, 1, 2, 3).ToString("N0"), Cell(app, "Przychody ze sprzedaży", "", 2)), Wait);
     }
 
@@ -180,13 +183,13 @@ public class BudgetTests : AppTest
     public void Test_page_shows_its_chart_and_a_grid_whose_checkbox_keeps_containers_only()
     {
         var app = SignedIn("/test/51");
-        app.WaitForAssertion(() => app.FindAll("p").First(e => e.TextContent == "Oddział Kraków").Click(), Wait);
+        app.WaitForAssertion(() => app.InvokeAsync(() => app.FindAll("p").First(e => e.TextContent == "Oddział Kraków").Click()).GetAwaiter().GetResult(), Wait);
         app.WaitForAssertion(() => Assert.Contains("Styczeń", app.Find("table[data-series=Prognoza]").TextContent), Wait);
         Choose(app, "Grupowanie", "Z elementami budżetowymi");
+        app.WaitForAssertion(() => app.InvokeAsync(() => app.FindAll(".mud-checkbox input").Single().Change(false)).GetAwaiter().GetResult(), Wait);
         app.WaitForAssertion(() => Assert.Contains("Sprzedaż usług", app.Markup), Wait);
-        app.WaitForAssertion(() => app.FindAll(".mud-checkbox input").Single().Change(true), Wait);
-        app.WaitForAssertion(() => Assert.DoesNotContain("Sprzedaż usług", app.Markup), Wait);
-        Assert.Contains("Przychody ze sprzedaży", app.Markup);
+        app.WaitForAssertion(() => app.InvokeAsync(() => app.FindAll(".mud-checkbox input").Single().Change(true)).GetAwaiter().GetResult(), Wait);
+        app.WaitForAssertion(() => { Assert.DoesNotContain("Sprzedaż usług", app.Markup); Assert.Contains("Przychody ze sprzedaży", app.Markup); }, Wait);
     }
 
     [Fact]

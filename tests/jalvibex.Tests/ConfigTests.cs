@@ -43,7 +43,7 @@ public class ConfigTests : AppTest
         foreach (var n in nodes)
         {
             Navigation.NavigateTo($"/config/{n.Node}");
-            app.WaitForAssertion(() => Row(app, n.Row).QuerySelector("td")!.Click(), Wait);
+            app.WaitForAssertion(() => app.InvokeAsync(() => Row(app, n.Row).QuerySelector("td")!.Click()).GetAwaiter().GetResult(), Wait);
             app.WaitForAssertion(() => Assert.Equal("http://localhost" + n.Page, Navigation.Uri), Wait);
             app.WaitForAssertion(() => Assert.Contains(n.Shows, app.Markup), Wait);
         }
@@ -58,9 +58,9 @@ public class ConfigTests : AppTest
     public void Add_creates_a_record_that_goes_to_its_page_and_shows_in_the_list()
     {
         var app = SignedIn("/config/12");
-        app.WaitForAssertion(() => app.Find(".grid-operation").Click(), Wait);
+        app.WaitForAssertion(() => app.InvokeAsync(() => app.Find(".grid-operation").Click()).GetAwaiter().GetResult(), Wait);
         app.WaitForAssertion(() => Assert.Equal("http://localhost/config/12/menu/1/emailtype/", Navigation.Uri), Wait);
-        app.WaitForAssertion(() => app.FindAll("form input")[0].Change("ALARM"), Wait);
+        app.WaitForAssertion(() => app.InvokeAsync(() => app.FindAll("form input")[0].Change("ALARM")).GetAwaiter().GetResult(), Wait);
         app.FindAll("form input")[1].Change("Alarm budżetowy");
         app.Find("form").Submit();
         Saved(app);
@@ -74,7 +74,7 @@ public class ConfigTests : AppTest
     public void Copy_adds_a_copy_and_opens_it_and_its_editor_updates_the_copy()
     {
         var app = SignedIn("/config/3");
-        app.WaitForAssertion(() => Row(app, "Wskaźniki").QuerySelectorAll(".row-operation").First(b => b.TextContent == "Kopiuj").Click(), Wait);
+        app.WaitForAssertion(() => app.InvokeAsync(() => Row(app, "Wskaźniki").QuerySelectorAll(".row-operation").First(b => b.TextContent == "Kopiuj").Click()).GetAwaiter().GetResult(), Wait);
         app.WaitForAssertion(() => Assert.Equal("http://localhost/config/datasourcecategory/4", Navigation.Uri), Wait);
         Assert.Equal("WSK", Store.DataSourceCategories.Single(c => c.DataSourceCategoryId == 4).Code);
         // The editor loads the copy and its save updates it (no new category).
@@ -90,16 +90,16 @@ public class ConfigTests : AppTest
     public void Copy_and_delete_of_email_and_user_rows_send_their_ids()
     {
         var app = SignedIn("/config/16");
-        app.WaitForAssertion(() => Row(app, "Dobre dane").QuerySelectorAll(".row-operation").First(b => b.TextContent == "Kopiuj").Click(), Wait);
+        app.WaitForAssertion(() => app.InvokeAsync(() => Row(app, "Dobre dane").QuerySelectorAll(".row-operation").First(b => b.TextContent == "Kopiuj").Click()).GetAwaiter().GetResult(), Wait);
         app.WaitForAssertion(() => Assert.Equal("http://localhost/config/16/menu/1/emailslogan/4", Navigation.Uri), Wait);
         Assert.Equal("Dobre dane to dobre decyzje.", Store.EmailSlogans.Single(s => s.EmailSloganId == 4).BodyF);
 
         Navigation.NavigateTo("/config/19");
-        app.WaitForAssertion(() => Row(app, "anowak").QuerySelectorAll(".row-operation").First(b => b.TextContent == "Kopiuj").Click(), Wait);
+        app.WaitForAssertion(() => app.InvokeAsync(() => Row(app, "anowak").QuerySelectorAll(".row-operation").First(b => b.TextContent == "Kopiuj").Click()).GetAwaiter().GetResult(), Wait);
         app.WaitForAssertion(() => Assert.Equal("http://localhost/config/users/4", Navigation.Uri), Wait);
         Assert.Equal(2, Store.UserContexts.Count(c => c.UsersId == 4));
         Navigation.NavigateTo("/config/19");
-        app.WaitForAssertion(() => Row(app, "pwisniewski").QuerySelectorAll(".row-operation").First(b => b.TextContent == "Usuń").Click(), Wait);
+        app.WaitForAssertion(() => app.InvokeAsync(() => Row(app, "pwisniewski").QuerySelectorAll(".row-operation").First(b => b.TextContent == "Usuń").Click()).GetAwaiter().GetResult(), Wait);
         app.WaitForAssertion(() => Assert.DoesNotContain("pwisniewski", app.Find("tbody").TextContent), Wait);
         Assert.DoesNotContain(Store.Users, u => u.UsersId == 3);
         Assert.DoesNotContain(Store.UserRoles, l => l.UsersId == 3);
@@ -109,13 +109,13 @@ public class ConfigTests : AppTest
     public void Delete_removes_the_row_and_a_record_in_use_stays_with_the_reason()
     {
         var app = SignedIn("/config/13");
-        app.WaitForAssertion(() => Row(app, "Raport dzienny sprzedaży").QuerySelectorAll(".row-operation").First(b => b.TextContent == "Usuń").Click(), Wait);
+        app.WaitForAssertion(() => app.InvokeAsync(() => Row(app, "Raport dzienny sprzedaży").QuerySelectorAll(".row-operation").First(b => b.TextContent == "Usuń").Click()).GetAwaiter().GetResult(), Wait);
         app.WaitForAssertion(() => Assert.DoesNotContain("Raport dzienny sprzedaży", app.Find("tbody").TextContent), Wait);
         Assert.Single(Store.EmailBodies);
 
         // A type that still has a body is refused, with the reason, and its row stays.
         Node(app, "Typy");
-        app.WaitForAssertion(() => Row(app, "Przypomnienie").QuerySelectorAll(".row-operation").First(b => b.TextContent == "Usuń").Click(), Wait);
+        app.WaitForAssertion(() => app.InvokeAsync(() => Row(app, "Przypomnienie").QuerySelectorAll(".row-operation").First(b => b.TextContent == "Usuń").Click()).GetAwaiter().GetResult(), Wait);
         app.WaitForAssertion(() => Assert.Contains("Typ ma treści wiadomości", app.Markup), Wait);
         Assert.Contains("Przypomnienie", app.Find("tbody").TextContent);
         Assert.Equal(2, Store.EmailTypes.Count);
@@ -134,7 +134,7 @@ public class ConfigTests : AppTest
 
         // Without an id (Add): an empty name is refused by the form; Cancel asks before leaving.
         Navigation.NavigateTo("/config/1");
-        app.WaitForAssertion(() => app.Find(".grid-operation").Click(), Wait);
+        app.WaitForAssertion(() => app.InvokeAsync(() => app.Find(".grid-operation").Click()).GetAwaiter().GetResult(), Wait);
         app.WaitForAssertion(() => app.Find("form").Submit(), Wait);
         app.WaitForAssertion(() => Assert.Contains("Pole jest wymagane", app.Markup), Wait);
         Assert.Single(Store.CompanyGroups);
