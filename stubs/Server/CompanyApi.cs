@@ -1,7 +1,7 @@
 // Stand-in for the application's absent server: a plain in-memory server for the client (the sign-in service is a plain stand-in).
-using System.Text.Json;
 using dto;
 using jalvibex.Shared.RequestResponse;
+using static Server.ConfigApi;
 
 namespace Server;
 
@@ -195,22 +195,6 @@ public static class CompanyApi
     }
 
     static long? L(string? p) => long.TryParse(p, out var v) ? v : null;
-    static T Clone<T>(T x) => JsonSerializer.Deserialize<T>(JsonSerializer.Serialize(x))!;
-    static IResult Found<T>(T? x) => x == null ? Results.NotFound() : Results.Ok(x);
-
-    // Inserts (no id: a new id) or replaces the record with that id; answers its id in ValueLong.
-    static IResult Save<T>(Store s, List<T> list, long? id, T m, Func<T, long> key, Action<T, long> setKey)
-    {
-        if (id == null) { setKey(m, s.NextId(list, key)); list.Add(m); }
-        else
-        {
-            var i = list.FindIndex(x => key(x) == id);
-            if (i < 0) return Results.NotFound();
-            setKey(m, id.Value); list[i] = m;
-        }
-        return Results.Ok(new BaseResponse { ValueLong = key(m) });
-    }
-
     // A tag link (ParamLong1 = tag, ParamLong2 = element), inserted or pointed at another tag.
     static IResult SaveLink<TL>(Store s, List<TL> links, long? id, FilterDto f, bool tagExists, Func<TL, long> key, Action<TL, long> setKey, Func<long, long, TL> make) =>
         !tagExists || f.ParamLong2 == null ? Results.BadRequest(new BaseResponse { Msg = "Wybierz tag" })

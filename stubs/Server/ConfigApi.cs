@@ -82,19 +82,11 @@ public static class ConfigApi
     {
         app.MapGet($"api/config/{name}/{{id:long}}", (long id, Store s) =>
         {
-            lock (s.Lock) return list(s).FirstOrDefault(x => key(x) == id) is { } x ? Results.Ok(x) : Results.NotFound();
+            lock (s.Lock) return Found(list(s).FirstOrDefault(x => key(x) == id));
         });
         app.MapPost($"api/config/{name}/{{id:long?}}", (long? id, T model, Store s) =>
         {
-            lock (s.Lock)
-            {
-                var l = list(s);
-                var i = l.FindIndex(x => key(x) == id);
-                if (id != null && i < 0) return Results.NotFound();
-                setKey(model, id ?? s.NextId(l, key));
-                if (i < 0) l.Add(model); else l[i] = model;
-                return Results.Ok(new BaseResponse { ValueLong = key(model) });
-            }
+            lock (s.Lock) return Save(s, list(s), id, model, key, setKey);
         });
     }
 
@@ -110,7 +102,7 @@ public static class ConfigApi
             foreach (var x in ids.Select(id => l.FirstOrDefault(x => key(x) == id)).ToList())
             {
                 if (x == null) { res.Msg = "Nie znaleziono pozycji"; continue; }
-                var copy = JsonSerializer.Deserialize<T>(JsonSerializer.Serialize(x))!;
+                var copy = Clone(x);
                 setKey(copy, s.NextId(l, key));
                 l.Add(copy);
                 links?.Invoke(s, key(x), key(copy));
@@ -128,6 +120,22 @@ public static class ConfigApi
             }
             return res;
         };
+    }
+
+    internal static T Clone<T>(T x) => JsonSerializer.Deserialize<T>(JsonSerializer.Serialize(x))!;
+    internal static IResult Found<T>(T? x) => x == null ? Results.NotFound() : Results.Ok(x);
+
+    // Inserts (no id: a new id) or replaces the record with that id; answers its id in ValueLong.
+    internal static IResult Save<T>(Store s, List<T> list, long? id, T m, Func<T, long> key, Action<T, long> setKey)
+    {
+        if (id == null) { setKey(m, s.NextId(list, key)); list.Add(m); }
+        else
+        {
+            var i = list.FindIndex(x => key(x) == id);
+            if (i < 0) return Results.NotFound();
+            setKey(m, id.Value); list[i] = m;
+        }
+        return Results.Ok(new BaseResponse { ValueLong = key(m) });
     }
 
     static BaseResponse Run(ConcurrentDictionary<string, Func<Store, List<long>, BaseResponse>> table, Store s, string? code, List<long>? ids)
