@@ -197,7 +197,7 @@ public static class CompanyApi
     static long? L(string? p) => long.TryParse(p, out var v) ? v : null;
     // A tag link (ParamLong1 = tag, ParamLong2 = element), inserted or pointed at another tag.
     static IResult SaveLink<TL>(Store s, List<TL> links, long? id, FilterDto f, bool tagExists, Func<TL, long> key, Action<TL, long> setKey, Func<long, long, TL> make) =>
-        !tagExists || f.ParamLong2 == null ? Results.BadRequest(new BaseResponse { Msg = "Wybierz tag" })
+        !tagExists || f.ParamLong2 == null ? Refused("Wybierz tag")
             : Save(s, links, id, make(f.ParamLong1!.Value, f.ParamLong2.Value), key, setKey);
 
     static BaseResponse Copied(List<long> ids, Func<long, long?> copy)

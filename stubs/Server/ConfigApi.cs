@@ -132,11 +132,14 @@ public static class ConfigApi
         else
         {
             var i = list.FindIndex(x => key(x) == id);
-            if (i < 0) return Results.NotFound();
+            if (i < 0) return Refused("Nie znaleziono pozycji");
             setKey(m, id.Value); list[i] = m;
         }
         return Results.Ok(new BaseResponse { ValueLong = key(m) });
     }
+
+    // A refused save: 200 with Success false and the reason, which the client's save shows.
+    internal static IResult Refused(string why) => Results.Ok(new BaseResponse { Success = false, Msg = why });
 
     static BaseResponse Run(ConcurrentDictionary<string, Func<Store, List<long>, BaseResponse>> table, Store s, string? code, List<long>? ids)
     {

@@ -78,6 +78,10 @@ public class CompanyTests : AppTest
         app.WaitForAssertion(() => Assert.Equal(new[] { "Pozycja kluczowa" }, Column(app, 0)), Wait);
         Button(app, ".grid-operation", "Dodaj");
         app.WaitForAssertion(() => Assert.EndsWith("/datasourcetypepos/4/datasourcetypepostags/", Navigation.Uri), Wait);
+        var links = Store.DataSourceTypePosTagCons.Count;
+        app.Find("form").Submit(); // no tag chosen: the server's refusal shows and nothing is added
+        app.WaitForAssertion(() => Assert.Contains("Wybierz tag", app.Markup), Wait);
+        Assert.Equal(links, Store.DataSourceTypePosTagCons.Count);
         Pick(app, "Tagi:", "Koszt stały");
         app.Find("form").Submit();
         // B3.6: no "//" in the redirect, so the new link opens.

@@ -20,10 +20,8 @@ namespace jalvibex.Shared.RequestResponse
             SnackbarWarningMsg = "";
         }
         /// <summary>
-        /// Success is never serialized, so a client never receives it and must judge the outcome
-        /// from ErrorCode, Error or Code.
+        /// Sent like the other fields: false tells the client that the server refused, with Msg saying why.
         /// </summary>
-        [JsonIgnore]
         public bool Success { get; set; }
         /// <summary>
         /// Omitted only when null; the constructor's empty string is still written unless it is set
