@@ -68,7 +68,8 @@ public static class ConfigApi
         {
             if (copy == null) { s.UserRoles.RemoveAll(l => l.UsersId == id); s.UserContexts.RemoveAll(l => l.UsersId == id); return; }
             s.UserRoles.AddRange(s.UserRoles.Where(l => l.UsersId == id).Select(l => l with { UsersId = copy.Value }).ToList());
-            s.UserContexts.AddRange(s.UserContexts.Where(l => l.UsersId == id).Select(l => l with { UsersId = copy.Value }).ToList());
+            foreach (var l in s.UserContexts.Where(l => l.UsersId == id).ToList()) // the own context takes the new user's id
+                s.UserContexts.Add(l with { Id = l.Id == id ? copy.Value : s.NextId(s.UserContexts, c => c.Id), UsersId = copy.Value });
         });
         Rows("UsersRoleDto", s => s.Roles, x => x.UsersRoleId, (x, id) => x.UsersRoleId = id, null,
             (s, id, copy) => { if (copy == null) s.UserRoles.RemoveAll(l => l.UsersRoleId == id); });

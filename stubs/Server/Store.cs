@@ -7,7 +7,7 @@ using dto;
 namespace Server;
 
 public record UserRoleLink(long UsersId, long UsersRoleId);      // userroles.json
-public record UserContextLink(long UsersId, string Context);     // usercontexts.json
+public record UserContextLink(long Id, long UsersId, string Context);     // usercontexts.json
 
 // Everything the stand-in knows, in memory. Areas add their own collections in ConfigStore.cs, BudgetStore.cs, ReportStore.cs.
 public partial class Store

@@ -35,17 +35,18 @@ public static class UserApi
                 foreach (var r in s.UserRoles.Where(x => x.UsersId == u.UsersId).Join(s.Roles, l => l.UsersRoleId, r => r.UsersRoleId, (l, r) => r))
                     res.UserRoles.Add(new RoleRes { NameF = r.NameF, Code = r.Code });
                 foreach (var c in s.UserContexts.Where(x => x.UsersId == u.UsersId))
-                    res.UserContexts.Add(new UserContext { UserId = (int)u.UsersId, AccessToken = NewToken(), Context = c.Context });
+                    res.UserContexts.Add(new UserContext { UserId = (int)c.Id, AccessToken = NewToken(), Context = c.Context });
                 return Results.Ok(res);
             }
         });
 
         app.MapGet("api/user/GetUserContexts", (HttpRequest http, Store s) =>
         {
-            long.TryParse(http.Headers["Usercontext"].ToString(), out var userId);
+            // Any of a user's context ids stands for that user.
+            long.TryParse(http.Headers["Usercontext"].ToString(), out var contextId);
             lock (s.Lock)
-                return s.UserContexts.Where(x => x.UsersId == userId)
-                    .Select(x => new UserContextGetDto { USERS_ID = x.UsersId, CONTEXT = x.Context }).ToList();
+                return s.UserContexts.Where(x => x.UsersId == s.UserContexts.FirstOrDefault(c => c.Id == contextId)?.UsersId)
+                    .Select(x => new UserContextGetDto { USERS_ID = x.Id, CONTEXT = x.Context }).ToList();
         });
 
         app.MapPost("api/user/userlog", (UsersLogDto log, Store s) =>

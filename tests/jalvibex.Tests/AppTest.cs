@@ -1,3 +1,4 @@
+using System.Collections.Concurrent;
 using Bunit;
 using jalvibex.Client;
 using jalvibex.Client.FrameWork;
@@ -22,18 +23,21 @@ public abstract class AppTest : BunitContext, IAsyncLifetime
     protected NavigationManager Navigation => Services.GetRequiredService<NavigationManager>();
     protected IAppDataService AppData => Services.GetRequiredService<IAppDataService>();
     protected HttpClient Http => Services.GetRequiredService<HttpClient>();
+    /// <summary>The browser's localStorage, as Blazored.LocalStorage reaches it.</summary>
+    protected readonly Dictionary<string, string?> Storage = new();
+    /// <summary>Each request the stand-in received: its path and its Usercontext header.</summary>
+    protected readonly ConcurrentQueue<(string Path, string Context)> Requests = new();
 
     public async Task InitializeAsync()
     {
         Server = ServerHost.Create(new[] { "--urls", "http://127.0.0.1:0" });
+        Server.Use((ctx, next) => { Requests.Enqueue((ctx.Request.Path, ctx.Request.Headers["Usercontext"].ToString())); return next(); });
         await Server.StartAsync();
         JSInterop.Mode = JSRuntimeMode.Loose;
-        // The browser's localStorage, as Blazored.LocalStorage reaches it.
-        var storage = new Dictionary<string, string?>();
-        JSInterop.AddInvocationHandler(new JsCall<string?>("localStorage.getItem", a => storage.GetValueOrDefault((string)a[0]!)));
-        JSInterop.AddInvocationHandler(new JsCall<bool>("localStorage.hasOwnProperty", a => storage.ContainsKey((string)a[0]!)));
-        JSInterop.AddInvocationHandler(new JsCall<Microsoft.JSInterop.Infrastructure.IJSVoidResult>("localStorage.setItem", a => storage[(string)a[0]!] = (string?)a[1]));
-        JSInterop.AddInvocationHandler(new JsCall<Microsoft.JSInterop.Infrastructure.IJSVoidResult>("localStorage.removeItem", a => storage.Remove((string)a[0]!)));
+        JSInterop.AddInvocationHandler(new JsCall<string?>("localStorage.getItem", a => Storage.GetValueOrDefault((string)a[0]!)));
+        JSInterop.AddInvocationHandler(new JsCall<bool>("localStorage.hasOwnProperty", a => Storage.ContainsKey((string)a[0]!)));
+        JSInterop.AddInvocationHandler(new JsCall<Microsoft.JSInterop.Infrastructure.IJSVoidResult>("localStorage.setItem", a => Storage[(string)a[0]!] = (string?)a[1]));
+        JSInterop.AddInvocationHandler(new JsCall<Microsoft.JSInterop.Infrastructure.IJSVoidResult>("localStorage.removeItem", a => Storage.Remove((string)a[0]!)));
         JSInterop.AddInvocationHandler(new JsCall<int>("getWindowHeight", a => 900));
         jalvibex.Client.Program.AddServices(Services, Server.Urls.First() + "/");
     }
@@ -55,13 +59,19 @@ public abstract class AppTest : BunitContext, IAsyncLifetime
     protected IRenderedComponent<App> SignedIn(string pUri, string pEmail = "admin@jalvibex.pl", string pPassword = "Admin123!")
     {
         var app = Open("/login");
-        app.WaitForElement("input[type=password]");
-        app.Find("input[type=text]").Change(pEmail);
-        app.Find("input[type=password]").Change(pPassword);
-        app.Find("form").Submit();
-        app.WaitForAssertion(() => Assert.Equal("http://localhost/", Navigation.Uri), TimeSpan.FromSeconds(10));
+        SignIn(app, pEmail, pPassword);
         Navigation.NavigateTo(pUri);
         return app;
+    }
+
+    /// <summary>Fills in and sends the login page that pApp shows, and waits for the home page.</summary>
+    protected void SignIn(IRenderedComponent<App> pApp, string pEmail, string pPassword)
+    {
+        pApp.WaitForElement("input[type=password]");
+        pApp.Find("input[type=text]").Change(pEmail);
+        pApp.Find("input[type=password]").Change(pPassword);
+        pApp.Find("form").Submit();
+        pApp.WaitForAssertion(() => Assert.Equal("http://localhost/", Navigation.Uri), TimeSpan.FromSeconds(10));
     }
 
     /// <summary>Checks pAssertion until it passes (10 s at most): for what the stand-in holds, which no render announces.</summary>
@@ -77,7 +87,11 @@ public abstract class AppTest : BunitContext, IAsyncLifetime
     sealed class JsCall<T>(string pIdentifier, Func<object?[], object?> pAnswer)
         : JSRuntimeInvocationHandlerBase<T>(i => i.Identifier == pIdentifier, false)
     {
-        protected override Task<T> HandleAsync(JSRuntimeInvocation pInvocation) =>
-            Task.FromResult((T)(pAnswer(pInvocation.Arguments.ToArray()) is T v ? v : default!));
+        // Answers later, as the browser does, so the caller awaits and other components go on meanwhile.
+        protected override async Task<T> HandleAsync(JSRuntimeInvocation pInvocation)
+        {
+            await Task.Yield();
+            return (T)(pAnswer(pInvocation.Arguments.ToArray()) is T v ? v : default!);
+        }
     }
 }

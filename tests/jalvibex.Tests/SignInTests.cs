@@ -1,9 +1,16 @@
+using System.Net.Http.Json;
+using Blazored.LocalStorage;
 using Bunit;
+using jalvibex.Client;
+using jalvibex.Shared.RequestResponse;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace jalvibex.Tests;
 
 public class SignInTests : AppTest
 {
+    static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
+
     [Fact]
     public void Anonymous_visit_goes_to_the_login_page()
     {
@@ -14,17 +21,50 @@ public class SignInTests : AppTest
     }
 
     [Fact]
-    public void Home_shows_in_the_layout_and_the_context_choice_sets_the_context()
+    public void Home_shows_in_the_layout_and_each_context_sends_its_own_id_and_reads_its_own_stored_level()
     {
         var app = SignedIn("/");
-        app.WaitForAssertion(() => Assert.Contains("Wybierz zakładkę", app.Markup), TimeSpan.FromSeconds(10));
+        app.WaitForAssertion(() => Assert.Contains("Wybierz zakładkę", app.Markup), Wait);
         Assert.Contains("Sprawozdania", app.Find(".mud-drawer").TextContent);
         Assert.Equal(1, AppData.UserId);
-        app.Find(".context-select").Click();
-        app.WaitForAssertion(() => Assert.Contains("Grupa", app.Find(".mud-popover-open").TextContent), TimeSpan.FromSeconds(10));
-        app.FindAll(".mud-popover-open .mud-list-item").First(e => e.TextContent.Contains("Grupa")).Click();
-        app.WaitForAssertion(() => Assert.Equal("Grupa", AppData.UserContextName));
-        Assert.Equal(1, AppData.UserContextId);
+        app.WaitForAssertion(() => Assert.Equal("Firma Alfa", app.Find(".context-select input").GetAttribute("value")), Wait);
+        Storage["Filter_UserContext_1_roczne_treeViewMenu"] = "_c_1"; // the level stored in "Firma Alfa"
+        Choose(app, "Grupa");
+        Assert.Equal(1001, AppData.UserContextId);
+        Navigation.NavigateTo("/frmBudgetMainList");
+        app.WaitForAssertion(() => app.InvokeAsync(() => app.FindAll(".mud-table-body td").First(e => e.TextContent == "Budżet 2026").Click()).GetAwaiter().GetResult(), Wait);
+        app.WaitForAssertion(() => Assert.EndsWith("/app/roczne/id/51/code/g_51", Navigation.Uri), Wait);
+        Assert.Equal("1001", Requests.Last().Context);
+    }
+
+    [Fact]
+    public void A_second_sign_in_in_the_same_tab_offers_the_second_users_contexts()
+    {
+        var app = SignedIn("/");
+        app.WaitForAssertion(() => Assert.Equal("Firma Alfa", app.Find(".context-select input").GetAttribute("value")), Wait);
+        Navigation.NavigateTo("/login");
+        SignIn(app, "anna.nowak@jalvibex.pl", "Anna123!");
+        Choose(app, "Firma Beta");
+        Assert.DoesNotContain("Grupa", app.Find(".mud-popover-provider").TextContent);
+        Assert.Equal(1002, AppData.UserContextId);
+    }
+
+    [Fact]
+    public async Task A_restarted_client_with_a_stored_sign_in_sends_the_users_id_from_the_first_request()
+    {
+        var login = await (await Http.PostAsJsonAsync("api/user/login", new LoginRequest { Email = "admin@jalvibex.pl", Password = "Admin123!" })).Content.ReadFromJsonAsync<LoginResponse>();
+        await Services.GetRequiredService<ILocalStorageService>().SetItemAsync("loginResponse", login);
+        Requests.Clear();
+        var app = Open("/frmBudgetMainList");
+        app.WaitForAssertion(() => Assert.Contains("Budżet 2026", app.Markup), Wait);
+        Assert.All(Requests, r => Assert.Equal("1", r.Context));
+    }
+
+    static void Choose(IRenderedComponent<App> pApp, string pContext)
+    {
+        pApp.Find(".context-select").Click();
+        pApp.WaitForAssertion(() => pApp.FindAll(".mud-popover-open .mud-list-item").First(e => e.TextContent.Contains(pContext)).Click(), Wait);
+        pApp.WaitForAssertion(() => Assert.Equal(pContext, pApp.Find(".context-select input").GetAttribute("value")));
     }
 
     [Fact]

@@ -34,6 +34,8 @@ namespace jalvibex.Client.FrameWork
 					await _localStorageService.SetItemAsync("loginResponse", myRes);
 					AppDataService.UserId = myRes.UserInfo.Id;
 					AppDataService.UserContextId = myRes.UserInfo.Id;
+					AppDataService.UserContextName = myRes.UserInfo.Context;
+					await AppDataService.GetUserContexts(_httpClient); // this user's contexts, not a previous user's
 					(_authenticationStateProvider as LoginStateProvider)?.NotifyChanged();
 					_navigationManager.NavigateTo(string.IsNullOrEmpty(AppDataService.UriBeforeLogging) ? "/" : AppDataService.UriBeforeLogging, false, false);
 				}

@@ -30,6 +30,7 @@ namespace jalvibex.Client.FrameWork
             {
                 _appDataService.UserId = myLogin.UserInfo.Id;
                 _appDataService.UserContextId = myLogin.UserInfo.Id;
+                _appDataService.UserContextName = myLogin.UserInfo.Context;
             }
             var myClaims = new List<Claim> { new Claim(ClaimTypes.Name, myLogin.UserInfo.Login ?? ""), new Claim(ClaimTypes.NameIdentifier, myLogin.UserInfo.Id.ToString()) };
             myClaims.AddRange(myLogin.UserRoles.Select(r => new Claim(ClaimTypes.Role, r.Code)));
