@@ -127,6 +127,19 @@ public class BudgetTests : AppTest
     }
 
     [Fact]
+    public void Periodic_report_month_double_click_at_branch_level_lists_the_postings()
+    {
+        var app = SignedIn("/app/group/id/1/code/g_1_c_1_b_1");
+        app.WaitForAssertion(() => app.InvokeAsync(() => app.Find(".mud-table-row-expander").Click()).GetAwaiter().GetResult(), Wait);
+        var march = Store.JpkRecords.Where(r => r.BranchId == 1 && r.R.DATE_YEAR == 2026 && r.R.DATE_MONTH == 3 && r.R.ACCOUNT_PLAN_CODE_F.StartsWith("70")).Select(r => r.R).ToList();
+        int column = app.FindAll(".mud-table-head th").Select(e => e.TextContent.Trim()).ToList().IndexOf("Mar 26");
+        app.WaitForAssertion(() => Assert.Equal((march.Sum(r => r.VAL_MA) - march.Sum(r => r.VAL_WINNIEN)).ToString("N0"), Cell(app, "Przychody ze sprzedaży", "Wykonanie", column)), Wait);
+        DoubleClick(app, "Przychody ze sprzedaży", "Wykonanie", column);
+        app.WaitForAssertion(() => Assert.Contains($"Ma {march.Sum(r => r.VAL_MA):#,##0.00}", app.Find(".mud-dialog").TextContent), Wait);
+        Assert.Contains($"Winien {march.Sum(r => r.VAL_WINNIEN):#,##0.00}", app.Find(".mud-dialog").TextContent);
+    }
+
+    [Fact]
     public void Double_click_on_a_month_of_a_branch_lists_its_postings_and_downloads_them()
     {
         string csv = "";
