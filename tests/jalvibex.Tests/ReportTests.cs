@@ -139,6 +139,19 @@ public class ReportTests : AppTest
     }
 
     [Fact]
+    public void Jpk_kr_roots_keep_the_page_and_a_values_company_shows_its_figures()
+    {
+        var app = SignedIn("/app/datacorejpkkr/id/11/code/g_11");
+        app.WaitForAssertion(() => Assert.Equal(Stored(9, 1, 1, Month(9), 1, 2, 3), Pm(app, 0)), Wait);
+        Level(app, "Wartości z JPK_KR");
+        Assert.EndsWith("/app/datacorejpkkr/id/11/code/g_11", Navigation.Uri);
+        // the menu stays open: its first "Alfa Handel" is the company under "Wartości z JPK_KR"
+        app.FindAll(".mud-popover-open p").First(e => e.TextContent.Trim() == "Alfa Handel Sp. z o.o.").Click();
+        app.WaitForAssertion(() => Assert.EndsWith("/app/datacorejpkkr/id/11/code/g_11_c_1", Navigation.Uri), Wait);
+        app.WaitForAssertion(() => Assert.Equal(Stored(9, 1, 1, Month(9), 1, 2), Pm(app, 0)), Wait);
+    }
+
+    [Fact]
     public void Current_week_view_keeps_only_this_weeks_days_of_the_current_month()
     {
         var today = DateTime.Today;

@@ -62,6 +62,7 @@ namespace jalvibex.Client.Pages
         private string mFilter_kontener = null!;
 
         private string mMenuLabel = "";
+        private List<CompanyBranchGetDto> mCompanyBranch = new List<CompanyBranchGetDto>();
         private DataMonthPlanHeaderDto mHeader = new DataMonthPlanHeaderDto();
 
         
@@ -143,7 +144,7 @@ namespace jalvibex.Client.Pages
         {
             bool myIsKey = false; 
 
-            var myMenu = await PostAsync<List<CompanyBranchGetDto>>("api/budget/companybranch");
+            var myMenu = mCompanyBranch = await PostAsync<List<CompanyBranchGetDto>>("api/budget/companybranch");
 
             string myClass = "";
             // The selected class depends on mIsDarkMode, which on the first run is still its
@@ -1380,7 +1381,12 @@ namespace jalvibex.Client.Pages
 
         private async Task OnClickTreeView(TreeValue pSelectedValue)
         {
-            await ReLoadPage(pSelectedValue.Code, mMonth, mView);
+            // A company under the JPK_KR values opens its own level; the two roots keep the page as it is.
+            var myCode = pSelectedValue.Code;
+            if (myCode.StartsWith("x_"))
+                myCode = "g_" + mId + "_" + mCompanyBranch.First(p => p.TYPE == "COMPANY" && "x_" + p.ID == myCode).CODE.ToLower();
+            if (myCode.StartsWith("g_"))
+                await ReLoadPage(myCode, mMonth, mView);
         }
 
         private async Task OnSelectedViewValuesChanged(IEnumerable<string> newValues, string pKod)
