@@ -193,6 +193,17 @@ public class BudgetTests : AppTest
     }
 
     [Fact]
+    public void Actuals_row_of_the_budget_list_opens_the_ledger_page_with_its_tree()
+    {
+        var app = SignedIn("/frmBudgetMainList");
+        app.WaitForAssertion(() => app.InvokeAsync(() => app.FindAll("p").First(e => e.TextContent == "Wykonanie").Click()).GetAwaiter().GetResult(), Wait);
+        app.WaitForAssertion(() => Assert.DoesNotContain("Budżet", app.Find(".mud-table-body").TextContent), Wait);
+        app.WaitForAssertion(() => app.InvokeAsync(() => app.FindAll(".mud-table-body td").First(e => e.TextContent == "2026").Click()).GetAwaiter().GetResult(), Wait);
+        app.WaitForAssertion(() => Assert.EndsWith("/frmDataCoreEdit/11", Navigation.Uri), Wait);
+        app.WaitForAssertion(() => Assert.Contains(app.FindAll("p"), e => e.TextContent == "Wartości z JPK_KR"), Wait);
+    }
+
+    [Fact]
     public void Test_page_shows_its_chart_and_a_grid_whose_checkbox_keeps_containers_only()
     {
         var app = SignedIn("/test/51");

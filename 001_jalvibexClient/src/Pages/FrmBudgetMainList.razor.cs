@@ -146,6 +146,11 @@ namespace jalvibex.Client.Pages
                     
                     _navigationManager.NavigateTo($"/app/datacorejpkkr/id/{myRow.MAIN_ID}/code/{myCode}", false);
                 }
+                if (_TreeSelectedValueCode == "DATA_CORE_WYKONANIE" || _TreeSelectedValueCode == "DATA_CORE_POPRZEDNI")
+                {
+                    _gfBase._myGlobalObject = myRow;
+                    _navigationManager.NavigateTo($"frmDataCoreEdit/{myRow.MAIN_ID}", false);
+                }
                 string myUrl;
                 if (_TreeSelectedValueCode == "PROJECTION_DATA_CORE")
                 {
