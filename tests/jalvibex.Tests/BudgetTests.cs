@@ -204,6 +204,19 @@ public class BudgetTests : AppTest
     }
 
     [Fact]
+    public void Actuals_row_click_on_the_ledger_page_draws_no_chart_and_keeps_the_grid()
+    {
+        Services.GetRequiredService<jalvibex.Client.FrameWork.gfBase>()._myGlobalObject = new MainListGetDto { MAIN_ID = 7, DATE_YEAR = 2026 };
+        var app = SignedIn("/frmDataCoreEdit/7");
+        app.WaitForAssertion(() => app.InvokeAsync(() => app.FindAll("p").First(e => e.TextContent == "Wykonanie").Click()).GetAwaiter().GetResult(), Wait);
+        app.WaitForAssertion(() => Assert.Equal(Revenue(2026, 1, 2, 3).ToString("N0"), Cell(app, "Przychody ze sprzedaży", "", 2)), Wait);
+        foreach (var name in new[] { "Przychody ze sprzedaży", "Koszty bezpośrednie" })
+            app.InvokeAsync(() => Row(app, name, "").Click(new MouseEventArgs { Detail = 1 })).GetAwaiter().GetResult();
+        app.WaitForAssertion(() => Assert.Equal(Revenue(2026, 1, 2, 3).ToString("N0"), Cell(app, "Przychody ze sprzedaży", "", 2)), Wait);
+        Assert.Empty(app.FindAll(".apexcharts-stub"));
+    }
+
+    [Fact]
     public void Test_page_shows_its_chart_and_a_grid_whose_checkbox_keeps_containers_only()
     {
         var app = SignedIn("/test/51");

@@ -596,8 +596,7 @@ namespace jalvibex.Client.Pages
             mIsChart = false;
             string myDarkMode = await _gfBase.LSGet("isDarkMode", "");
             mIsDarkMode = myDarkMode == "true";
-            // Only this endpoint turns the charts on. The Logic call below then overwrites
-            // mIsChart from mHideChart whatever the endpoint is.
+            // Only this endpoint turns the charts on; Logic keeps them to it.
             if (mString == "api/budget/projectiondatacorelist")
             {
                 mIsChart = true;
@@ -613,7 +612,7 @@ namespace jalvibex.Client.Pages
         private async Task Logic()
         {
             int myH = 370;
-            mIsChart = !mHideChart;
+            mIsChart = !mHideChart && mString == "api/budget/projectiondatacorelist";
             if (mIsChart)
             {
                 myH = 370;
@@ -1314,7 +1313,7 @@ namespace jalvibex.Client.Pages
             // A click does nothing when the charts are hidden, or on a separator row. It also does
             // nothing while a redraw is still animating; HandleAnimationEnd clears the flag when
             // the animation ends.
-            if (!mHideChart)
+            if (mIsChart)
             {
                 if (pRow.F_SEPARATOR == 0 && !mIsChartInAnimation)
                 {
