@@ -118,12 +118,14 @@ public class BudgetTests : AppTest
     }
 
     [Fact]
-    public void Double_click_on_a_name_shows_the_container_description()
+    public void Double_click_on_a_name_shows_the_container_description_and_the_page_keeps_its_title()
     {
         var app = SignedIn("/app/roczne/id/51/code/g_51");
+        app.WaitForAssertion(() => Assert.StartsWith("BUDŻET 2026 - ", app.Find(".app-bar-text").TextContent), Wait);
         DoubleClick(app, "Koszty bezpośrednie", "Prognoza", 0);
         app.WaitForAssertion(() => Assert.Contains("kontener typu koszty. Elementy: Wynagrodzenia.", app.Find(".mud-dialog").TextContent), Wait);
         Assert.Contains("Koszty bezpośrednie", app.Find(".mud-dialog-title").TextContent);
+        Assert.StartsWith("BUDŻET 2026 - ", app.Find(".app-bar-text").TextContent);
     }
 
     [Fact]

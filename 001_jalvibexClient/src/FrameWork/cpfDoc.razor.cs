@@ -40,7 +40,9 @@ namespace jalvibex.Client.FrameWork
             // Starts empty, so the first FrmTreeChange and FrmLoadData calls receive an empty code
             // unless FrmInitialized sets it first.
             _TreeSelectedValueCode = ""; //wartość zostanie ustawiona przy wybraniu TreeViewItem => domyślnie pierwsza wartość: ustawiona w FrmInitialized
-            _AppDataService.SetAppBarText("");
+            // Only a routed page clears the app bar; a dialog built on FrmDoc keeps its page's title.
+            if (GetType().IsDefined(typeof(RouteAttribute), false))
+                _AppDataService.SetAppBarText("");
             // FrmInitialized is not awaited, so the two calls below start as soon as it reaches
             // its first await; only a derived form with no awaits finishes its setup before they
             // run.
