@@ -118,12 +118,27 @@ public class BudgetTests : AppTest
     }
 
     [Fact]
-    public void Double_click_on_a_name_shows_the_container_description()
+    public void Double_click_on_a_name_shows_the_container_description_and_the_page_keeps_its_title()
     {
         var app = SignedIn("/app/roczne/id/51/code/g_51");
+        app.WaitForAssertion(() => Assert.StartsWith("BUDŻET 2026 - ", app.Find(".app-bar-text").TextContent), Wait);
         DoubleClick(app, "Koszty bezpośrednie", "Prognoza", 0);
         app.WaitForAssertion(() => Assert.Contains("kontener typu koszty. Elementy: Wynagrodzenia.", app.Find(".mud-dialog").TextContent), Wait);
         Assert.Contains("Koszty bezpośrednie", app.Find(".mud-dialog-title").TextContent);
+        Assert.StartsWith("BUDŻET 2026 - ", app.Find(".app-bar-text").TextContent);
+    }
+
+    [Fact]
+    public void Periodic_report_month_double_click_at_branch_level_lists_the_postings()
+    {
+        var app = SignedIn("/app/group/id/1/code/g_1_c_1_b_1");
+        app.WaitForAssertion(() => app.InvokeAsync(() => app.Find(".mud-table-row-expander").Click()).GetAwaiter().GetResult(), Wait);
+        var march = Store.JpkRecords.Where(r => r.BranchId == 1 && r.R.DATE_YEAR == 2026 && r.R.DATE_MONTH == 3 && r.R.ACCOUNT_PLAN_CODE_F.StartsWith("70")).Select(r => r.R).ToList();
+        int column = app.FindAll(".mud-table-head th").Select(e => e.TextContent.Trim()).ToList().IndexOf("Mar 26");
+        app.WaitForAssertion(() => Assert.Equal((march.Sum(r => r.VAL_MA) - march.Sum(r => r.VAL_WINNIEN)).ToString("N0"), Cell(app, "Przychody ze sprzedaży", "Wykonanie", column)), Wait);
+        DoubleClick(app, "Przychody ze sprzedaży", "Wykonanie", column);
+        app.WaitForAssertion(() => Assert.Contains($"Ma {march.Sum(r => r.VAL_MA):#,##0.00}", app.Find(".mud-dialog").TextContent), Wait);
+        Assert.Contains($"Winien {march.Sum(r => r.VAL_WINNIEN):#,##0.00}", app.Find(".mud-dialog").TextContent);
     }
 
     [Fact]
@@ -177,6 +192,30 @@ public class BudgetTests : AppTest
         app.WaitForAssertion(() => Assert.Equal(Revenue(2025, 1, 2, 3).ToString("N0"), Cell(app, "Przychody ze sprzedaży", "", 2)), Wait);
         app.WaitForAssertion(() => app.InvokeAsync(() => app.FindAll("p").First(e => e.TextContent == "Wykonanie").Click()).GetAwaiter().GetResult(), Wait);
         app.WaitForAssertion(() => Assert.Equal(Revenue(2026, 1, 2, 3).ToString("N0"), Cell(app, "Przychody ze sprzedaży", "", 2)), Wait);
+    }
+
+    [Fact]
+    public void Actuals_row_of_the_budget_list_opens_the_ledger_page_with_its_tree()
+    {
+        var app = SignedIn("/frmBudgetMainList");
+        app.WaitForAssertion(() => app.InvokeAsync(() => app.FindAll("p").First(e => e.TextContent == "Wykonanie").Click()).GetAwaiter().GetResult(), Wait);
+        app.WaitForAssertion(() => Assert.DoesNotContain("Budżet", app.Find(".mud-table-body").TextContent), Wait);
+        app.WaitForAssertion(() => app.InvokeAsync(() => app.FindAll(".mud-table-body td").First(e => e.TextContent == "2026").Click()).GetAwaiter().GetResult(), Wait);
+        app.WaitForAssertion(() => Assert.EndsWith("/frmDataCoreEdit/11", Navigation.Uri), Wait);
+        app.WaitForAssertion(() => Assert.Contains(app.FindAll("p"), e => e.TextContent == "Wartości z JPK_KR"), Wait);
+    }
+
+    [Fact]
+    public void Actuals_row_click_on_the_ledger_page_draws_no_chart_and_keeps_the_grid()
+    {
+        Services.GetRequiredService<jalvibex.Client.FrameWork.gfBase>()._myGlobalObject = new MainListGetDto { MAIN_ID = 7, DATE_YEAR = 2026 };
+        var app = SignedIn("/frmDataCoreEdit/7");
+        app.WaitForAssertion(() => app.InvokeAsync(() => app.FindAll("p").First(e => e.TextContent == "Wykonanie").Click()).GetAwaiter().GetResult(), Wait);
+        app.WaitForAssertion(() => Assert.Equal(Revenue(2026, 1, 2, 3).ToString("N0"), Cell(app, "Przychody ze sprzedaży", "", 2)), Wait);
+        foreach (var name in new[] { "Przychody ze sprzedaży", "Koszty bezpośrednie" })
+            app.InvokeAsync(() => Row(app, name, "").Click(new MouseEventArgs { Detail = 1 })).GetAwaiter().GetResult();
+        app.WaitForAssertion(() => Assert.Equal(Revenue(2026, 1, 2, 3).ToString("N0"), Cell(app, "Przychody ze sprzedaży", "", 2)), Wait);
+        Assert.Empty(app.FindAll(".apexcharts-stub"));
     }
 
     [Fact]
