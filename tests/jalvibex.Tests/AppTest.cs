@@ -25,6 +25,8 @@ public abstract class AppTest : BunitContext, IAsyncLifetime
     protected HttpClient Http => Services.GetRequiredService<HttpClient>();
     /// <summary>The browser's localStorage, as Blazored.LocalStorage reaches it.</summary>
     protected readonly Dictionary<string, string?> Storage = new();
+    /// <summary>Reads of Storage answer later, as the browser's do, so the caller awaits and other components go on meanwhile.</summary>
+    protected bool StorageAnswersLater;
     /// <summary>Each request the stand-in received: its path and its Usercontext header.</summary>
     protected readonly ConcurrentQueue<(string Path, string Context)> Requests = new();
 
@@ -34,7 +36,7 @@ public abstract class AppTest : BunitContext, IAsyncLifetime
         Server.Use((ctx, next) => { Requests.Enqueue((ctx.Request.Path, ctx.Request.Headers["Usercontext"].ToString())); return next(); });
         await Server.StartAsync();
         JSInterop.Mode = JSRuntimeMode.Loose;
-        JSInterop.AddInvocationHandler(new JsCall<string?>("localStorage.getItem", a => Storage.GetValueOrDefault((string)a[0]!)));
+        JSInterop.AddInvocationHandler(new JsCall<string?>("localStorage.getItem", a => Storage.GetValueOrDefault((string)a[0]!), () => StorageAnswersLater));
         JSInterop.AddInvocationHandler(new JsCall<bool>("localStorage.hasOwnProperty", a => Storage.ContainsKey((string)a[0]!)));
         JSInterop.AddInvocationHandler(new JsCall<Microsoft.JSInterop.Infrastructure.IJSVoidResult>("localStorage.setItem", a => Storage[(string)a[0]!] = (string?)a[1]));
         JSInterop.AddInvocationHandler(new JsCall<Microsoft.JSInterop.Infrastructure.IJSVoidResult>("localStorage.removeItem", a => Storage.Remove((string)a[0]!)));
@@ -84,13 +86,12 @@ public abstract class AppTest : BunitContext, IAsyncLifetime
         }
     }
 
-    sealed class JsCall<T>(string pIdentifier, Func<object?[], object?> pAnswer)
+    sealed class JsCall<T>(string pIdentifier, Func<object?[], object?> pAnswer, Func<bool>? pLater = null)
         : JSRuntimeInvocationHandlerBase<T>(i => i.Identifier == pIdentifier, false)
     {
-        // Answers later, as the browser does, so the caller awaits and other components go on meanwhile.
         protected override async Task<T> HandleAsync(JSRuntimeInvocation pInvocation)
         {
-            await Task.Yield();
+            if (pLater?.Invoke() == true) await Task.Yield();
             return (T)(pAnswer(pInvocation.Arguments.ToArray()) is T v ? v : default!);
         }
     }

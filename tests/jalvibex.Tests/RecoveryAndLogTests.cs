@@ -37,8 +37,9 @@ public class RecoveryAndLogTests : AppTest
     public void After_sign_in_a_logged_error_reaches_the_server_with_the_user()
     {
         var app = SignedIn("/");
-        app.WaitForAssertion(() => Assert.Contains("Wybierz zakładkę", app.Markup), TimeSpan.FromSeconds(10));
-        Services.GetRequiredService<gfBase>().LogAdd(new InvalidOperationException("Błąd wczytania"), "LoadData: api/report/reportlist");
+        // The layout has read the stored sign-in, which LogAdd sends, once it shows the user's context.
+        app.WaitForAssertion(() => Assert.Equal("Firma Alfa", app.Find(".context-select input").GetAttribute("value")), TimeSpan.FromSeconds(10));
+        app.InvokeAsync(() => Services.GetRequiredService<gfBase>().LogAdd(new InvalidOperationException("Błąd wczytania"), "LoadData: api/report/reportlist")).GetAwaiter().GetResult();
         Eventually(() => Assert.Contains(Store.UsersLogs, l => l.Login == "admin" && l.UsersId == 1 && l.Status == "Error" && l.Descrition == "Błąd wczytania"));
     }
 }

@@ -55,6 +55,7 @@ public class SignInTests : AppTest
         var login = await (await Http.PostAsJsonAsync("api/user/login", new LoginRequest { Email = "admin@jalvibex.pl", Password = "Admin123!" })).Content.ReadFromJsonAsync<LoginResponse>();
         await Services.GetRequiredService<ILocalStorageService>().SetItemAsync("loginResponse", login);
         Requests.Clear();
+        StorageAnswersLater = true;
         var app = Open("/frmBudgetMainList");
         app.WaitForAssertion(() => Assert.Contains("Budżet 2026", app.Markup), Wait);
         Assert.All(Requests, r => Assert.Equal("1", r.Context));
@@ -62,7 +63,7 @@ public class SignInTests : AppTest
 
     static void Choose(IRenderedComponent<App> pApp, string pContext)
     {
-        pApp.Find(".context-select").Click();
+        pApp.WaitForAssertion(() => pApp.Find(".context-select").Click(), Wait);
         pApp.WaitForAssertion(() => pApp.FindAll(".mud-popover-open .mud-list-item").First(e => e.TextContent.Contains(pContext)).Click(), Wait);
         pApp.WaitForAssertion(() => Assert.Equal(pContext, pApp.Find(".context-select input").GetAttribute("value")));
     }
