@@ -149,5 +149,11 @@ public class ConfigTests : AppTest
         app.WaitForAssertion(() => Assert.Equal("http://localhost/config/1/companygroup/2", Navigation.Uri), Wait);
         Assert.Equal("Grupa Beta", Store.CompanyGroups.Single(g => g.CompanyGroupId == 2).NameF);
         app.WaitForAssertion(() => Assert.Contains("value=\"Grupa Beta\"", app.Markup), Wait);
+
+        // The stand-in gone: the save says that it failed.
+        Server.StopAsync().GetAwaiter().GetResult();
+        app.Find("form input").Change("Grupa Gamma");
+        app.Find("form").Submit();
+        app.WaitForAssertion(() => Assert.Contains("Brak połączenia...", app.Markup), Wait);
     }
 }

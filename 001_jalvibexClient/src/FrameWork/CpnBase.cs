@@ -49,6 +49,7 @@ namespace jalvibex.Client.FrameWork
     public List<dto.DataGridFilter>? mDataGridFilters { get; set; } = default!;
 
     private string _mString = "";
+    private bool _mIsEnd;
 
     [Parameter]
     public long? mModelId { get; set; } = default!;
@@ -62,10 +63,11 @@ namespace jalvibex.Client.FrameWork
     {
       get
       {
-        return mIsEnd;
+        return _mIsEnd;
       }
       set
       {
+        _mIsEnd = value;
         this.CpnEnd();
       }
     }
@@ -203,10 +205,15 @@ namespace jalvibex.Client.FrameWork
             }
           }
         }
+        else
+        {
+          _snackbar.Add("Brak połączenia...", Severity.Error);
+        }
       }
       catch (Exception ex)
       {
         Console.WriteLine(ex.Message);
+        _snackbar.Add("Brak połączenia...", Severity.Error);
       }
     }
     public void SnackbarSuccess(string pMsg)

@@ -34,21 +34,19 @@ namespace jalvibex.Client.FrameWork
         /// <summary>
         /// Call On OnInitialized
         /// </summary>
-        protected override async void OnInitialized()
+        protected override async Task OnInitializedAsync()
         {
-            base.OnInitialized();
+            await base.OnInitializedAsync();
             // Starts empty, so the first FrmTreeChange and FrmLoadData calls receive an empty code
             // unless FrmInitialized sets it first.
             _TreeSelectedValueCode = ""; //wartość zostanie ustawiona przy wybraniu TreeViewItem => domyślnie pierwsza wartość: ustawiona w FrmInitialized
             // Only a routed page clears the app bar; a dialog built on FrmDoc keeps its page's title.
             if (GetType().IsDefined(typeof(RouteAttribute), false))
                 _AppDataService.SetAppBarText("");
-            // FrmInitialized is not awaited, so the two calls below start as soon as it reaches
-            // its first await; only a derived form with no awaits finishes its setup before they
-            // run.
-            FrmInitialized();
-            FrmTreeChange(_TreeSelectedValueCode);
-            FrmLoadData(_TreeSelectedValueCode);
+            // The two calls below start as soon as FrmInitialized reaches its first await; only a
+            // derived form with no awaits finishes its setup before they run. The page renders
+            // again once all three have finished.
+            await Task.WhenAll(FrmInitialized(), FrmTreeChange(_TreeSelectedValueCode), FrmLoadData(_TreeSelectedValueCode));
         }
         #endregion FrmDoc
 
@@ -341,11 +339,11 @@ namespace jalvibex.Client.FrameWork
 
         protected virtual async Task OnRowOperation(Type pType, RowOperationEventArgs<object> eventArgs)
         {
-            FrmRowOperation(pType, eventArgs.RowOperation, eventArgs.Row);
+            await FrmRowOperation(pType, eventArgs.RowOperation, eventArgs.Row);
         }
         protected virtual async Task OnRowExtOperation(Type pType, RowExtOperationEventArgs<object> eventArgs)
         {
-            FrmRowExtOperation(pType, eventArgs.RowExtOperation, eventArgs.Row);
+            await FrmRowExtOperation(pType, eventArgs.RowExtOperation, eventArgs.Row);
         }
 
         protected virtual async Task FrmRowOperation(Type pType, enumDataGridRowOperations pRowOperation, object pRow)
@@ -359,7 +357,7 @@ namespace jalvibex.Client.FrameWork
 
         protected virtual async Task OnDataGridOperation(Type pType, DataGridOperationEventArgs<object> eventArgs)
         {
-            FrmDataGridOperation(pType, eventArgs.DataGridOperation, eventArgs.SelectedItems);
+            await FrmDataGridOperation(pType, eventArgs.DataGridOperation, eventArgs.SelectedItems);
         }
         protected virtual async Task FrmDataGridOperation(Type pType, enumDataGridOperations pRowOperation, HashSet<object> pRows)
         {

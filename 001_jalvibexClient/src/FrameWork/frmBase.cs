@@ -42,7 +42,7 @@ namespace jalvibex.Client.FrameWork
       if (firstRender)
       {
         var state = await _authenticationStateProvider.GetAuthenticationStateAsync();
-        ClaimsPrincipal _authenticatedUser = state.User;
+        _authenticatedUser = state.User;
 
         if (_authenticatedUser.Identity.IsAuthenticated == false)
         {

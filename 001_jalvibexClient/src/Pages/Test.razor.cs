@@ -245,9 +245,12 @@ namespace jalvibex.Client.Pages
             mChartMounthValues = await getChartData();
             // Series Items hold the list reference passed at the last render; after
             // mChartMounthValues is replaced with a new list, this call redraws the series from
-            // their Items. The null-forgiving operator relies on the component having rendered
-            // once so the reference capture below has set mChart.
-            await mChart!.UpdateSeriesAsync();
+            // their Items. Before the page's first render the reference capture has not set
+            // mChart yet, and the series take their Items when they are first drawn.
+            if (mChart != null)
+            {
+                await mChart.UpdateSeriesAsync();
+            }
         }
 
         /// <summary>

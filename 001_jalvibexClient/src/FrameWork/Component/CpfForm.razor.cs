@@ -32,9 +32,13 @@ public partial class CpfForm<T> where T: new()
         }
         set
         {
+            // Only a new URI loads the form, so a re-render of the parent keeps the user's edits.
             // The load starts before _RequestUri is stored and is not awaited, so it runs until
             // its first await while the old URI is still current.
-            LoadData(value);                                                               //aby od razu odświeżyć dane
+            if (value != _RequestUri)
+            {
+                LoadData(value);                                                               //aby od razu odświeżyć dane
+            }
             _RequestUri = value;
         }
 
@@ -90,8 +94,8 @@ public partial class CpfForm<T> where T: new()
         foreach (FormContent myContent in MyFormContent)
         {
             PropertyInfo? propertyInfo = model.GetType().GetProperty(myContent.Field);
-            // Values are written back as strings, so each named property must accept a string.
-            propertyInfo.SetValue(model, myContent.Value, null);
+            // Each text is converted back to its property's type; a name the model lacks is skipped.
+            propertyInfo?.SetValue(model, myContent.Value == null ? null : TypeDescriptor.GetConverter(propertyInfo.PropertyType).ConvertFromString(myContent.Value), null);
         }
     }
 }

@@ -16,10 +16,13 @@ namespace jalvibex.Client.FrameWork.Component
             }
             set
             {
-                // The new value is stored first and then reported through ValueChanged without
-                // awaiting the callback.
-                _Value = value;
-                ValueChanged.InvokeAsync(value);
+                // Only a new value is stored and reported through ValueChanged (without awaiting
+                // the callback), so the parent's re-render with the same value reports nothing.
+                if (!EqualityComparer<T>.Default.Equals(_Value, value))
+                {
+                    _Value = value;
+                    ValueChanged.InvokeAsync(value);
+                }
             }
         }
         [Parameter]

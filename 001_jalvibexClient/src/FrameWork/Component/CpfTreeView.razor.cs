@@ -32,10 +32,14 @@ namespace jalvibex.Client.FrameWork.Component
             }
             set
             {
-                _TreeViewSelectCode = value;
-                // Selecting is started without awaiting, so OnClick may still be running when the
-                // setter returns.
-                SelectItemByCode(value);
+                // Only a new code selects, so a parent that re-renders with the same code does not
+                // raise OnClick again. Selecting is started without awaiting, so OnClick may still
+                // be running when the setter returns.
+                if (value != _TreeViewSelectCode)
+                {
+                    _TreeViewSelectCode = value;
+                    SelectItemByCode(value);
+                }
             }
         }
 

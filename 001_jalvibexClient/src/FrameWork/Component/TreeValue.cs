@@ -30,5 +30,9 @@ namespace jalvibex.Client.FrameWork.Component
             // Two null codes compare equal here.
             return Code == other.Code;
         }
+
+        public override bool Equals(object? obj) => Equals(obj as TreeValue);
+
+        public override int GetHashCode() => Code?.GetHashCode() ?? 0;
     }
 }
