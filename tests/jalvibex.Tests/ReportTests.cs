@@ -39,26 +39,35 @@ public class ReportTests : AppTest
 
     static IEnumerable<int> Month(int pMonth) => Enumerable.Range(1, DateTime.DaysInMonth(2026, pMonth));
 
-    // Clicks with the browser's click count; retried when a render in between replaced the handler.
-    static void Click(Func<IElement> pFind, long pDetail)
+    // The days of the current week that fall in the current month, and a month's name in the month select.
+    static List<int> Week()
     {
-        for (int i = 0; ; i++)
-            try { pFind().Click(new MouseEventArgs { Detail = pDetail }); return; }
-            catch (Exception) when (i < 5) { Thread.Sleep(200); }
+        var monday = DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7));
+        return Enumerable.Range(0, 7).Select(i => monday.AddDays(i)).Where(d => d.Month == DateTime.Today.Month).Select(d => d.Day).ToList();
     }
+
+    static string Named(int pMonth)
+    {
+        var name = CultureInfo.GetCultureInfo("pl-PL").DateTimeFormat.MonthNames[pMonth - 1];
+        return char.ToUpper(name[0]) + name[1..];
+    }
+
+    // Clicks with the browser's click count; finding and clicking on the renderer's thread, so no render in between replaces the handler.
+    static void Click(IRenderedComponent<App> pApp, Func<IElement> pFind, long pDetail = 0) =>
+        pApp.InvokeAsync(() => pFind().Click(new MouseEventArgs { Detail = pDetail })).GetAwaiter().GetResult();
 
     static void Choose(IRenderedComponent<App> pApp, string pLabel, string pItem)
     {
-        pApp.FindAll(".mud-select").Last(e => e.QuerySelector("label")?.TextContent == pLabel).Click();
+        Click(pApp, () => pApp.FindAll(".mud-select").Last(e => e.QuerySelector("label")?.TextContent == pLabel));
         pApp.WaitForAssertion(() => Assert.Contains(pApp.FindAll(".mud-popover-open .mud-list-item"), e => e.TextContent.Trim() == pItem), Wait);
-        pApp.FindAll(".mud-popover-open .mud-list-item").First(e => e.TextContent.Trim() == pItem).Click();
+        Click(pApp, () => pApp.FindAll(".mud-popover-open .mud-list-item").First(e => e.TextContent.Trim() == pItem));
     }
 
     static void Level(IRenderedComponent<App> pApp, string pName)
     {
-        pApp.Find(".mud-menu-activator").Click();
+        Click(pApp, () => pApp.Find(".mud-menu-activator"));
         pApp.WaitForAssertion(() => Assert.Contains(pApp.FindAll(".mud-popover-open p"), e => e.TextContent.Trim() == pName), Wait);
-        pApp.FindAll(".mud-popover-open p").First(e => e.TextContent.Trim() == pName).Click();
+        Click(pApp, () => pApp.FindAll(".mud-popover-open p").First(e => e.TextContent.Trim() == pName));
     }
 
     [Fact]
@@ -94,16 +103,16 @@ public class ReportTests : AppTest
         }
 
         Assert.NotNull(app.Find(".mud-switch input").GetAttribute("checked"));
-        Click(() => Rows(app)[2].Children[3], 1);
+        Click(app, () => Rows(app)[2].Children[3], 1);
         app.WaitForAssertion(() => Assert.Equal("Zakupy dzienne", app.Find(".apexcharts-title").TextContent), Wait);
         var points = app.FindAll("table[data-series=Wykonanie] td").Select(e => Num(e.TextContent)).ToList();
-        Assert.Equal(31, points.Count);
+        Assert.Equal(28, points.Count);
         Assert.Equal(Stored(2, 1, 2, new[] { 5 }, 1), points[4]);
         Assert.Equal(Stored(2, 2, 2, new[] { 5 }, 1), Num(app.FindAll("table[data-series=Prognoza] td")[4].TextContent));
 
         // A double click: the name cell records its column, then the row's second click opens the dialog.
-        Click(() => Rows(app)[0].QuerySelector("td div")!, 1);
-        Click(() => Rows(app)[0].Children[0], 2);
+        Click(app, () => Rows(app)[0].QuerySelector("td div")!, 1);
+        Click(app, () => Rows(app)[0].Children[0], 2);
         app.WaitForAssertion(() => Assert.NotEmpty(app.FindAll(".mud-dialog")), Wait);
     }
 
@@ -120,21 +129,22 @@ public class ReportTests : AppTest
     }
 
     [Fact]
-    public void Jpk_kr_page_opens_the_run_and_changes_level_and_month_in_place()
+    public void Jpk_kr_page_opens_the_run_on_this_week_and_changes_level_and_month_in_place()
     {
+        int month = DateTime.Today.Month, other = month % 12 + 1;
         var app = SignedIn("/app/datacorejpkkr/id/11/code/g_1");
         app.WaitForAssertion(() => Assert.EndsWith("/app/datacorejpkkr/id/11/code/g_11", Navigation.Uri), Wait);
-        app.WaitForAssertion(() => Assert.Equal(Stored(9, 1, 1, Month(9), 1, 2, 3), Pm(app, 0)), Wait);
-        Assert.Equal(Enumerable.Range(1, 30), Days(app));
+        app.WaitForAssertion(() => Assert.Equal(Stored(month, 1, 1, Week(), 1, 2, 3), Pm(app, 0)), Wait);
+        Assert.Equal(Week(), Days(app));
         Assert.Contains("DANE Z JPK_KR 2026 - GRUPA KAPITAŁOWA", app.Markup);
 
         Level(app, "Oddział Gdańsk");
         app.WaitForAssertion(() => Assert.EndsWith("/app/datacorejpkkr/id/11/code/g_11_c_2_b_3", Navigation.Uri), Wait);
-        app.WaitForAssertion(() => Assert.Equal(Stored(9, 1, 1, Month(9), 3), Pm(app, 0)), Wait);
+        app.WaitForAssertion(() => Assert.Equal(Stored(month, 1, 1, Week(), 3), Pm(app, 0)), Wait);
 
-        Choose(app, "Miesiąc", "Marzec");
-        app.WaitForAssertion(() => Assert.Equal(Enumerable.Range(1, 31), Days(app)), Wait);
-        app.WaitForAssertion(() => Assert.Equal(Stored(3, 1, 1, Month(3), 3), Pm(app, 0)), Wait);
+        Choose(app, "Miesiąc", Named(other));
+        app.WaitForAssertion(() => Assert.Equal(Month(other), Days(app)), Wait);
+        app.WaitForAssertion(() => Assert.Equal(Stored(other, 1, 1, Month(other), 3), Pm(app, 0)), Wait);
         Assert.EndsWith("/app/datacorejpkkr/id/11/code/g_11_c_2_b_3", Navigation.Uri);
     }
 
@@ -142,28 +152,26 @@ public class ReportTests : AppTest
     public void Jpk_kr_roots_keep_the_page_and_a_values_company_shows_its_figures()
     {
         var app = SignedIn("/app/datacorejpkkr/id/11/code/g_11");
-        app.WaitForAssertion(() => Assert.Equal(Stored(9, 1, 1, Month(9), 1, 2, 3), Pm(app, 0)), Wait);
+        app.WaitForAssertion(() => Assert.Equal(Stored(DateTime.Today.Month, 1, 1, Week(), 1, 2, 3), Pm(app, 0)), Wait);
         Level(app, "Wartości z JPK_KR");
         Assert.EndsWith("/app/datacorejpkkr/id/11/code/g_11", Navigation.Uri);
         // the menu stays open: its first "Alfa Handel" is the company under "Wartości z JPK_KR"
-        app.FindAll(".mud-popover-open p").First(e => e.TextContent.Trim() == "Alfa Handel Sp. z o.o.").Click();
+        Click(app, () => app.FindAll(".mud-popover-open p").First(e => e.TextContent.Trim() == "Alfa Handel Sp. z o.o."));
         app.WaitForAssertion(() => Assert.EndsWith("/app/datacorejpkkr/id/11/code/g_11_c_1", Navigation.Uri), Wait);
-        app.WaitForAssertion(() => Assert.Equal(Stored(9, 1, 1, Month(9), 1, 2), Pm(app, 0)), Wait);
+        app.WaitForAssertion(() => Assert.Equal(Stored(DateTime.Today.Month, 1, 1, Week(), 1, 2), Pm(app, 0)), Wait);
     }
 
     [Fact]
     public void Current_week_view_keeps_only_this_weeks_days_of_the_current_month()
     {
         var today = DateTime.Today;
-        var monday = today.AddDays(-(((int)today.DayOfWeek + 6) % 7));
-        var week = Enumerable.Range(0, 7).Select(i => monday.AddDays(i)).Where(d => d.Month == today.Month).Select(d => d.Day).ToList();
+        var week = Week();
         int other = today.Month % 12 + 1;
         var app = Report("g_1_c_1_b_1", other, "rw2");
         Assert.Equal(Month(other), Days(app));
         Assert.Equal(Stored(other, 1, 1, Month(other), 1), Pm(app, 0));
 
-        var name = CultureInfo.GetCultureInfo("pl-PL").DateTimeFormat.MonthNames[today.Month - 1];
-        Choose(app, "Miesiąc", char.ToUpper(name[0]) + name[1..]);
+        Choose(app, "Miesiąc", Named(today.Month));
         app.WaitForAssertion(() => Assert.EndsWith($"/view/rw2/month/{today.Month}", Navigation.Uri), Wait);
         app.WaitForAssertion(() => Assert.Equal(week, Days(app)), Wait);
         app.WaitForAssertion(() => Assert.Equal(Stored(today.Month, 1, 1, week, 1), Pm(app, 0)), Wait);

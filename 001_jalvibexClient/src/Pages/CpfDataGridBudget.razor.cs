@@ -1007,7 +1007,7 @@ namespace jalvibex.Client.Pages
 
                     if (pField == "PY12NP")
                     {
-                        if (x.F_DONE == 1 && x.PY12NP.HasValue)
+                        if (x.F_DONE == 1 || !x.PY12NP.HasValue)
                         {
                             myValue = "";
                         }

@@ -359,6 +359,7 @@ namespace jalvibex.Client.Pages
             mGridDataUri = "api/report/reportlist";
             mAppCode = "roczne";
             mHeader = await GetHeader("api/report/getdatamonthplanheader/" + mId.ToString());
+            mIsDarkMode = _gfBase.isDarkMode;
             await Menu();
             await LoadSetings();
             await LoadColumn();
@@ -425,11 +426,10 @@ namespace jalvibex.Client.Pages
                 FrmAddTreeItem(myParentCode, myCode, myPos.NAME_F + myS, "", true, myClass);
             }
 
-            // An mCode that matches no node sends the page back to the group level; the returned
-            // task is not awaited.
+            // An mCode that matches no node sends the page back to the group level, awaited.
             if (!myIsKey)
             {
-                ReLoadPage("g_" + mId.ToString(), mMonth, mView);
+                await ReLoadPage("g_" + mId.ToString(), mMonth, mView);
             }
         }
         #endregion
@@ -546,8 +546,7 @@ namespace jalvibex.Client.Pages
             // The chart is shown only for the report list endpoint, and its options are built only
             // there; Logic then overrides mIsChart with the stored switch.
             mIsChart = false;
-            // Dark mode is read after the tree was built, so tree selection classes use the value
-            // from before this call.
+            // Dark mode is read again here; FrmInitialized reads it before the tree is first built.
             mIsDarkMode = _gfBase.isDarkMode;
             if (mGridDataUri == "api/report/reportlist")
             {
@@ -876,19 +875,21 @@ namespace jalvibex.Client.Pages
         {
             string myResult = "";
 
-                //PM12NP_ICON
-                if (pCode == "PM12NP_ICON")
+                //PM4_ICON, PM12NP_ICON
+                if (pCode == "PM4_ICON" || pCode == "PM12NP_ICON")
                 {
-                    // Icons show only on forecast rows with a value; the text form of the value is
-                    // checked for a leading minus sign.
-                    if (x.F_DONE == 2 && x.PM12NP is not null)
+                    // PM4_ICON rates PM4 on the rows that show it (every row but F_DONE 2), PM12NP_ICON
+                    // rates PM12NP on F_DONE 2 rows; only a row with the value gets an icon, and the
+                    // text form of the value is checked for a leading minus sign.
+                    decimal? myValue = pCode == "PM4_ICON" ? x.PM4 : x.PM12NP;
+                    if ((pCode == "PM4_ICON" ? x.F_DONE != 2 : x.F_DONE == 2) && myValue is not null)
                     {
                         switch (x.DATA_MONTH_TYPE)
                         {
                             case "P":
                             case "M":
                             case "W":
-                                if (x.PM12NP.ToString().Substring(0, 1) == "-")
+                                if (myValue.ToString().Substring(0, 1) == "-")
                                 {
                                     myResult += "R";
                                 }
@@ -896,7 +897,7 @@ namespace jalvibex.Client.Pages
                                 {
                                     // For types P, M and W reaching 1 or more is good; for K the
                                     // reverse, so a negative or below-1 value is good.
-                                    if (x.PM12NP >= 1)
+                                    if (myValue >= 1)
                                     {
                                         myResult += "G";
                                     }
@@ -907,13 +908,13 @@ namespace jalvibex.Client.Pages
                                 }
                                 break;
                             case "K":
-                                if (x.PM12NP.ToString().Substring(0, 1) == "-")
+                                if (myValue.ToString().Substring(0, 1) == "-")
                                 {
                                     myResult += "G";
                                 }
                                 else
                                 {
-                                    if (x.PM12NP >= 1)
+                                    if (myValue >= 1)
                                     {
                                         myResult += "R";
                                     }
@@ -1139,10 +1140,8 @@ namespace jalvibex.Client.Pages
 
             List<ChartMounthValue> myValue = new List<ChartMounthValue>();
 
-            // Always 31 days, whatever the month; this relies on every row type having properties
-            // PD1 to PD31, and days past the month's end are read as whatever those properties
-            // hold.
-            int mDaysInMonth = 31;
+            // The days of the shown month, read from PD1 up to PD28-PD31.
+            int mDaysInMonth = DateTime.DaysInMonth(mHeader.DateYear, Convert.ToInt32(mMonth));
 
             List<MarkersDiscrete> myDiscrete = new();
             for (int i = 1; i <= mDaysInMonth; i++)
@@ -1276,8 +1275,10 @@ namespace jalvibex.Client.Pages
             catch (Exception e)
             {
                 // Clearing the flag here keeps a failed load from blocking all later row clicks,
-                // since no animation end will come.
+                // since no animation end will come; the chart, hidden for the load, is shown again.
+                Console.WriteLine("myChart: " + e.Message);
                 mIsChartInAnimation = false;
+                mIsChart = true;
             }
         }
         #endregion

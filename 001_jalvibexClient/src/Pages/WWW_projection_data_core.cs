@@ -639,6 +639,7 @@ namespace jalvibex.Client.Pages
             mGridDataUri = "api/budget/projectiondatacorelist";
             mAppCode = "roczne";
 
+            mIsDarkMode = _gfBase.isDarkMode;
             await Menu();
             await LoadColumn();
             await CpnInitialized();
@@ -685,8 +686,8 @@ namespace jalvibex.Client.Pages
                 FrmAddTreeItem(myParentCode, myCode, myPos.NAME_F + myS, "", true, myClass);
             }
             // If the route code matches no tree node, the page falls back to the group root. That
-            // reloads the data and navigates to the root route.
-            if (!myIsKey) { LoadTreeView("g_" + mId.ToString()); }
+            // reloads the data and navigates to the root route before Menu returns.
+            if (!myIsKey) { await LoadTreeView("g_" + mId.ToString()); }
         }
 
         #region Column
@@ -1288,10 +1289,10 @@ namespace jalvibex.Client.Pages
                     }
                     if (pField == "PY12NP")
                     {
-                        if (x.F_DONE == 1 && x.PY12NP != null)
+                        if (x.F_DONE == 1 || x.PY12NP == null)
                         {
                             myBool = "";
-                            if (mFilter_selectWarstwy == "L3" && x.F_DONE == 1)
+                            if (mFilter_selectWarstwy == "L3" && x.F_DONE == 1 && x.PY12NP != null)
                             {
                                 myBool = Convert.ToDouble(x.GetType().GetProperty(pField).GetValue(x, null)).ToString("N4");
                                 myBool = (Convert.ToDouble(Convert.ToDouble(myBool) * 100)).ToString("N2") + "%";

@@ -107,11 +107,12 @@ namespace jalvibex.Client.Pages
 
             // pierwszy widok 
             mView = "rw2";
-            mMonth = 9;
+            mMonth = DateTime.Today.Month;
             mAppCode = "datacore";
 
             mHeader = await GetHeader("api/report/getdatamonthplanheader/" + mId);
 
+            mIsDarkMode = _gfBase.isDarkMode;
             await Menu();
             await LoadSetings();
             await LoadColumn();
@@ -147,8 +148,7 @@ namespace jalvibex.Client.Pages
             var myMenu = mCompanyBranch = await PostAsync<List<CompanyBranchGetDto>>("api/budget/companybranch");
 
             string myClass = "";
-            // The selected class depends on mIsDarkMode, which on the first run is still its
-            // default value of false.
+            // The selected class depends on mIsDarkMode, which FrmInitialized reads before the first run.
             string mySelectedClass = mIsDarkMode ? "custom-tree-view-selected-dark" : "custom-tree-view-selected-light"; 
             string myS = "\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0\u00A0";
 
@@ -204,11 +204,11 @@ namespace jalvibex.Client.Pages
                 FrmAddTreeItem(myParentCode, myCode, myPos.NAME_F + myS, "", true, myClass);
             }
 
-            // When no menu code matches the route, the page falls back to the group root. The call
-            // is not awaited, so Menu returns before that reload has finished.
+            // When no menu code matches the route, the page falls back to the group root; Menu
+            // returns once that reload has finished.
             if (!myIsKey)
             {
-                ReLoadPage("g_" + mId, mMonth, mView);
+                await ReLoadPage("g_" + mId, mMonth, mView);
             }
         }
         
@@ -767,12 +767,13 @@ namespace jalvibex.Client.Pages
         {
             string myResult = "";
 
-            if (pCode == "PM12NP_ICON") 
+            if (pCode == "PM4_ICON" || pCode == "PM12NP_ICON") 
             {
 
-                // Icons are drawn only for execution rows with a PM12NP value, and only in the
-                // PM12NP_ICON column; the PM4_ICON column added in LoadColumn never gets an icon.
-                if (x.F_DONE == 2 && x.PM12NP != null) //wykonanie - wiersze wykonane
+                // The PM4_ICON column rates PM4 on the rows that show it (every row but F_DONE 2),
+                // the PM12NP_ICON column rates PM12NP on F_DONE 2 rows; a row without the value gets no icon.
+                decimal? myValue = pCode == "PM4_ICON" ? x.PM4 : x.PM12NP;
+                if ((pCode == "PM4_ICON" ? x.F_DONE != 2 : x.F_DONE == 2) && myValue != null) //wykonanie - wiersze wykonane
                 {
                     switch (x.DATA_MONTH_TYPE)
                     {
@@ -782,13 +783,13 @@ namespace jalvibex.Client.Pages
                             // A negative value is detected by its leading minus sign in the text
                             // form, then a value of at least 1 counts as met. For example, -0.2 is
                             // red, 0.95 is red and 1.02 is green.
-                            if (x.PM12NP.ToString().Substring(0, 1) == "-")
+                            if (myValue.ToString().Substring(0, 1) == "-")
                             {
                                 myResult = "R";
                             }
                             else
                             {
-                                if (x.PM12NP >= 1)
+                                if (myValue >= 1)
                                 {
                                     myResult = "G";
                                 }
@@ -800,13 +801,13 @@ namespace jalvibex.Client.Pages
                             break;
                         // For type K the colours are reversed: staying below 1 counts as met.
                         case "K": //odwrotnie do wyżej 
-                            if (x.PM12NP.ToString().Substring(0, 1) == "-")
+                            if (myValue.ToString().Substring(0, 1) == "-")
                             {
                                 myResult = "G";
                             }
                             else
                             {
-                                if (x.PM12NP >= 1)
+                                if (myValue >= 1)
                                 {
                                     myResult = "R";
                                 }
@@ -995,10 +996,10 @@ namespace jalvibex.Client.Pages
                 .ToList()
                 .First());
 
-            // A forecast row is F_DONE 1 and its execution row follows it directly, so any other
-            // clicked row (execution or grouping) is stepped back one place to reach the forecast
-            // row. If the first list row is hit this way the index becomes -1 and the lookup
-            // throws.
+            // The execution row is F_DONE 1 (the one the Wykonanie layer keeps) and its plan row
+            // follows it directly, so any other clicked row is stepped back one place to reach the
+            // execution row. If the first list row is hit this way the index becomes -1 and the
+            // lookup throws.
             if (pRow.F_DONE != 1) //wiersz grupujący z grida to wiersz z wykonaniem
             {
                 myIndex--;  //stąd poprawka
@@ -1011,9 +1012,9 @@ namespace jalvibex.Client.Pages
             }
             else //wykonanie 
             {
-                // The execution row is taken as the row right after the forecast row, so the list
-                // order sent by the server must keep each execution row directly after its
-                // forecast row.
+                // The plan row is taken as the row right after the execution row, so the list
+                // order sent by the server must keep each plan row directly after its execution
+                // row; the chart shows them as Wykonanie and Prognoza.
                 myResult = DataGridItems[myIndex + 1];
                 return myResult;
             }
@@ -1050,13 +1051,13 @@ namespace jalvibex.Client.Pages
 
 
             List<ChartMounthValue> myValue = new List<ChartMounthValue>();
-            var mDaysInMonth = 31;
+            var mDaysInMonth = DateTime.DaysInMonth(mHeader.DateYear, Convert.ToInt32(mMonth));
 
 
             List<MarkersDiscrete> myDiscrete = new List<MarkersDiscrete>();
 
             //34 pola z PD1 - PD31 + miesiące Re i Wyk (wartości liczbowe decimal) 
-            for (int i = 1; i <= mDaysInMonth; i++) //tu założono, że w miesiącu jest zawsze 31 dni 
+            for (int i = 1; i <= mDaysInMonth; i++) //dni pokazanego miesiąca
             {
 
                 string myCode = $"PD{i}";
@@ -1226,11 +1227,13 @@ namespace jalvibex.Client.Pages
                     }
                 } 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 // Any failure while loading the chart clears the animation flag; otherwise every
-                // later click would be ignored.
+                // later click would be ignored. The chart, hidden for the load, is shown again.
+                Console.WriteLine("myChart: " + ex.Message);
                 mIsChartInAnimation = false;
+                mIsChart = true;
             }
 
 
