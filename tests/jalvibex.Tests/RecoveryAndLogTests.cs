@@ -1,4 +1,6 @@
 using Bunit;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
 using jalvibex.Client.FrameWork;
 using Microsoft.Extensions.DependencyInjection;
 
@@ -31,6 +33,22 @@ public class RecoveryAndLogTests : AppTest
         app.Find("form").Submit();
         app.WaitForAssertion(() => Assert.Contains("Nieprawidłowy adres email", app.Markup));
         Assert.DoesNotContain("otrzymasz na niego powiadomienie", app.Markup);
+    }
+
+    [Theory]
+    [InlineData(false)] // the server is unreachable
+    [InlineData(true)]  // an error answer with an empty body (a gateway's) comes in the server's place
+    public async Task Recovery_that_fails_without_a_server_answer_says_so_and_unlocks_the_form(bool pGatewayAnswers)
+    {
+        var myUrl = Server.Urls.First();
+        await Server.StopAsync();
+        await using var gateway = WebApplication.Create(new[] { "--urls", myUrl });
+        gateway.Run(c => { c.Response.StatusCode = 502; return Task.CompletedTask; });
+        if (pGatewayAnswers) await gateway.StartAsync();
+        var app = RequestRecovery("anna.nowak@jalvibex.pl");
+        app.WaitForAssertion(() => Assert.Contains("Brak połączenia...", app.Markup), TimeSpan.FromSeconds(10));
+        Assert.False(app.Find("input").HasAttribute("disabled"));
+        Assert.Empty(app.FindAll(".mud-progress-circular"));
     }
 
     [Fact]

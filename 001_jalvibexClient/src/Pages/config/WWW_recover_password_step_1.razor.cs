@@ -280,27 +280,39 @@ namespace jalvibex.Client.Pages.config
             // Clears any earlier error so the old message is not shown during the new attempt.
             myStr = "";
 
-            // Wysyłanie żądania do serwera
-            var httpResponseMessage = await _httpClient.PostAsJsonAsync("api/user/recoverpassword", model);
+            try
+            {
+                // Wysyłanie żądania do serwera
+                var httpResponseMessage = await _httpClient.PostAsJsonAsync("api/user/recoverpassword", model);
 
-            if (httpResponseMessage.IsSuccessStatusCode)
-            {
-                mDisabled = true;
-                success = true;
-                // Switches the whole page to the confirmation view. The form, and with it the
-                // success-coloured message, is no longer rendered, so myStr is not shown after a
-                // success.
-                mIsEmailSent = true;
+                if (httpResponseMessage.IsSuccessStatusCode)
+                {
+                    mDisabled = true;
+                    success = true;
+                    // Switches the whole page to the confirmation view. The form, and with it the
+                    // success-coloured message, is no longer rendered, so myStr is not shown after
+                    // a success.
+                    mIsEmailSent = true;
+                }
+                else
+                {
+                    // The error path reads the body as BaseResponse JSON, so the server has to
+                    // answer failures with a JSON body of that shape for its message to appear;
+                    // any other body ends in the catch below.
+                    var res = await httpResponseMessage.Content.ReadFromJsonAsync<BaseResponse>();
+                    myStr = res.Error;
+                    success = false;
+                    // Re-enables the field and button so the user can correct the address and
+                    // try again.
+                    mDisabled = false;
+                }
             }
-            else
+            catch (Exception)
             {
-                // The error path reads the body as BaseResponse JSON, so the server has to answer
-                // failures with a JSON body of that shape for the message to appear.
-                var res = await httpResponseMessage.Content.ReadFromJsonAsync<BaseResponse>();
-                myStr = res.Error;
+                // A lost connection, or an error answer whose body is not BaseResponse JSON, is
+                // reported as a lost connection and the form is unlocked for another try.
+                myStr = "Brak połączenia...";
                 success = false;
-                // Re-enables the field and button so the user can correct the address and try
-                // again.
                 mDisabled = false;
             }
             myIsProgress = false;
