@@ -349,9 +349,10 @@ namespace jalvibex.Client.Pages.config
 			}
 			catch(Exception ex)
 			{
-				// A failed save is only written to the console. The user stays on the form with
-				// the entered values kept.
+				// A failed save is written to the console and shown as a lost connection. The
+				// user stays on the form with the entered values kept.
 				Console.WriteLine(ex.Message);
+				_snackbar.Add("Brak połączenia...", Severity.Error);
 			}
 
 			// Re-render after the save attempt, whether it succeeded or threw.

@@ -112,6 +112,7 @@ namespace jalvibex.Client.Pages.config
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                _snackbar.Add("Brak połączenia...", Severity.Error);
             }
             // Re-renders whether the save succeeded or threw, so the form reflects the current
             // state.
@@ -191,11 +192,11 @@ namespace jalvibex.Client.Pages.config
                 grid.AddContent(3, GridItem(TextField("Lp:", null, mModel.PosNr, value => mModel.PosNr = value)));
                 grid.AddContent(4, GridItem(TextField("Kod:", () => mModel.Code, mModel.Code, value => mModel.Code = value)));
                 grid.AddContent(5, GridItem(TextField("Nazwa:", () => mModel.NameF, mModel.NameF, value => mModel.NameF = value)));
-                grid.AddContent(6, DictionarySelect("Kategoria danych:", () => mModel.DataSourceCategoryId, mModel.DataSourceCategoryId, value => mModel.DataSourceCategoryId = value, mDictionary4));
+                grid.AddContent(6, GridItem(DictionarySelect("Kategoria danych:", () => mModel.DataSourceCategoryId, mModel.DataSourceCategoryId, value => mModel.DataSourceCategoryId = value, mDictionary4)));
                 grid.AddContent(7, GridItem(CheckBox("Wyraź jako %:", mModel.FProcent, value => mModel.FProcent = value)));
                 grid.AddContent(8, GridItem(CheckBox("Do setnych:", mModel.FComma2, value => mModel.FComma2 = value)));
                 grid.AddContent(9, GridItem(CheckBox("Sumy jako średnia:", mModel.FSumAvr, value => mModel.FSumAvr = value)));
-                grid.AddContent(10, DirectionSelect());
+                grid.AddContent(10, GridItem(DirectionSelect()));
             }));
             builder.CloseComponent();
         }

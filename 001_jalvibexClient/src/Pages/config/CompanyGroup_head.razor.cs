@@ -151,8 +151,9 @@ namespace jalvibex.Client.Pages.config
             }
             catch (Exception ex)
             {
-                // Save errors are only written to the console; the user gets no message here.
+                // Save errors are written to the console and shown as a lost connection.
                 Console.WriteLine(ex.Message);
+                _snackbar.Add("Brak połączenia...", Severity.Error);
             }
             StateHasChanged();
         }

@@ -211,9 +211,10 @@ namespace jalvibex.Client.Pages.config
             }
             catch (System.Exception e)
             {
-                // Failures are only written to the console; the user gets no message and the
+                // Failures are written to the console and shown as a lost connection; the
                 // re-render below still runs.
                 System.Console.WriteLine(e.Message);
+                _snackbar.Add("Brak połączenia...", Severity.Error);
             }
 
 

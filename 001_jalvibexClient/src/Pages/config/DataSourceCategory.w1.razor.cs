@@ -189,7 +189,7 @@ public class DataSourceCategory_w1 : CpnBase
             // The same endpoint is used for insert and update; mModelId selects the record on the
             // server.
             var response = await _httpClient.PostAsJsonAsync($"api/config/datasourcecategory/{mModelId}", mModel);
-            // A non-success status code gives the user no message.
+            // A non-success status code is reported as a lost connection.
             if (response.IsSuccessStatusCode)
             {
                 var res = await response.Content.ReadFromJsonAsync<BaseResponse>();
@@ -205,12 +205,17 @@ public class DataSourceCategory_w1 : CpnBase
                         SnackbarWarning(res.Msg);
                 }
             }
+            else
+            {
+                _snackbar.Add("Brak połączenia...", Severity.Error);
+            }
         }
         catch (Exception ex)
         {
-            // Network and deserialisation failures are only written to the browser console; the
-            // user sees nothing.
+            // Network and deserialisation failures are written to the browser console and shown
+            // as a lost connection.
             Console.WriteLine(ex.Message);
+            _snackbar.Add("Brak połączenia...", Severity.Error);
         }
 
         // Re-render so that any changes to the model made during the save show up.

@@ -182,8 +182,9 @@ public class BranchDataSourceTypePosTags_w1 : CpnBase
         }
         catch (Exception ex)
         {
-            // Errors are only written to the console; the user sees no message.
+            // Errors are written to the console and shown as a lost connection.
             Console.WriteLine(ex.Message);
+            _snackbar.Add("Brak połączenia...", Severity.Error);
         } 
         StateHasChanged();
     }

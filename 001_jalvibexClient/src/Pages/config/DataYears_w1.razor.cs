@@ -175,8 +175,8 @@ public class DataYears_w1 : CpnBase
 
             if (response.IsSuccessStatusCode)
             {
-                // Only a success status reaches this read; a failed status ends the method with no
-                // notice shown.
+                // Only a success status reaches this read; a failed status is reported below as a
+                // lost connection.
                 var res = await response.Content.ReadFromJsonAsync<BaseResponse>();
                 if (res.Success)
                 {
@@ -192,12 +192,17 @@ public class DataYears_w1 : CpnBase
                     }
                 }
             }
+            else
+            {
+                _snackbar.Add("Brak połączenia...", Severity.Error);
+            }
         }
         catch (Exception ex)
         {
-            // Any network or JSON error is written to the console only and does not reach the
-            // user.
+            // Any network or JSON error is written to the console and shown as a lost
+            // connection.
             Console.WriteLine(ex.Message);
+            _snackbar.Add("Brak połączenia...", Severity.Error);
         }
         // Re-renders after the awaited post so any notice or model change is shown even when the
         // call threw.

@@ -266,8 +266,9 @@ public class EmailBody_w1 : CpnBase
         }
         catch (Exception ex)
         {
-            // Errors go only to the console; the user gets no notice from this catch.
+            // Errors go to the console and are shown to the user as a lost connection.
             Console.WriteLine(ex.Message);
+            _snackbar.Add("Brak połączenia...", Severity.Error);
         }
         StateHasChanged();
     }

@@ -61,8 +61,10 @@ namespace jalvibex.Client.Pages.config;
             }
             catch (Exception ex)
             {                
-                // A failed save is only written to the console, and the form stays as it is.
+                // A failed save is written to the console and shown as a lost connection, and
+                // the form stays as it is.
                 Console.WriteLine($"{ex.Message}");                
+                _snackbar.Add("Brak połączenia...", Severity.Error);
             }        
             StateHasChanged();          
         }

@@ -60,8 +60,10 @@ namespace jalvibex.Client.Pages.config;
             }
             catch (Exception ex)
             {                
-                // Errors are only logged to the console, and StateHasChanged still runs.
+                // Errors are logged to the console and shown as a lost connection, and
+                // StateHasChanged still runs.
                 Console.WriteLine($"{ex.Message}");                
+                _snackbar.Add("Brak połączenia...", Severity.Error);
             }        
             StateHasChanged();          
         }
