@@ -214,8 +214,8 @@ public class BranchDataMonthTypePos_edit : FrmDoc
       if (myJson.Msg != "")
         Snackbar.Add(myJson.Msg, MudBlazor.Severity.Warning);
 
-      // The reload is not awaited, so the grid may redraw before the new data arrives.
-      FrmLoadData(_TreeSelectedValueCode);
+      // The reload is awaited, so the grid redraws with the new data.
+      await FrmLoadData(_TreeSelectedValueCode);
       StateHasChanged();
     }
     else

@@ -331,8 +331,8 @@ public class Branch_edit : FrmDoc
       if (myJson.Msg != "")
         Snackbar.Add(myJson.Msg, MudBlazor.Severity.Warning);
 
-      // The reload is not awaited, so StateHasChanged can run before the new rows have arrived.
-      FrmLoadData(_TreeSelectedValueCode);
+      // The reload is awaited, so StateHasChanged runs once the new rows have arrived.
+      await FrmLoadData(_TreeSelectedValueCode);
       StateHasChanged();
     }
     else

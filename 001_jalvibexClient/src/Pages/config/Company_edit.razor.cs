@@ -314,7 +314,7 @@ namespace jalvibex.Client.Pages.config
                     Snackbar.Add(myJson.Msg, Severity.Warning);
                 }
                 // Reloads the grid of the node still selected so the deleted row disappears.
-                FrmLoadData(_TreeSelectedValueCode);
+                await FrmLoadData(_TreeSelectedValueCode);
                 StateHasChanged();
             }
             else

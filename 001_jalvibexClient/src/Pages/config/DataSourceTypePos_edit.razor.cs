@@ -202,9 +202,8 @@ public class BranchDataSourceTypePos_edit : FrmDoc
             var myJson = await response.Content.ReadFromJsonAsync<BaseResponse>();
             // An empty Msg means the delete went through without a warning to show.
             if (myJson.Msg != "") Snackbar.Add(myJson.Msg, Severity.Warning);
-            // The reload is started but not awaited, so StateHasChanged runs before the refreshed
-            // data arrives.
-            var myTmp = FrmLoadData(_TreeSelectedValueCode);
+            // The reload is awaited, so StateHasChanged runs after the refreshed data arrives.
+            await FrmLoadData(_TreeSelectedValueCode);
             StateHasChanged();
         }
         else

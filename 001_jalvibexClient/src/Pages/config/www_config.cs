@@ -221,8 +221,6 @@ namespace jalvibex.Client.Pages.config
             {
                 FrmAddGridColumn("NameF", "Nazwa", enumFieldStyle.eText, false, null, false);
                 FrmAddGridColumn("CodeF", "Kod", enumFieldStyle.eText, false, null, false);
-                FrmAddGridColumn("NameF", "Nazwa", enumFieldStyle.eText, false, null, false);
-                FrmAddGridColumn("CodeF", "Kod", enumFieldStyle.eText, false, null, false);
                 FrmAddGridColumnRowExtOperation(enumDataGridRowExtOperations.eCopy);
                 FrmAddGridColumnRowExtOperation(enumDataGridRowExtOperations.eDelete);
                 FrmAddDataGridOperation(enumDataGridOperations.eAdd);
@@ -912,8 +910,8 @@ namespace jalvibex.Client.Pages.config
                 }
                 // The grid is reloaded for the node that is currently selected, so a deleted row
                 // disappears without any navigation.
-                FrmLoadData(_TreeSelectedValueCode);
-                // This asks Blazor to re-render after the reload has been started.
+                await FrmLoadData(_TreeSelectedValueCode);
+                // This asks Blazor to re-render after the reload has finished.
                 StateHasChanged();
             }
             else
