@@ -184,7 +184,6 @@ public class BranchDataMonthTypePosTags_w1 : CpnBase
         catch (Exception ex)
         {
             Console.WriteLine(ex.Message);
-            _snackbar.Add("Brak połączenia...", Severity.Error);
         }
         // Re-render after the save attempt whether it succeeded or failed.
         StateHasChanged();

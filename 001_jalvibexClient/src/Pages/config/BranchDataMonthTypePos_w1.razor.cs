@@ -349,10 +349,9 @@ namespace jalvibex.Client.Pages.config
 			}
 			catch(Exception ex)
 			{
-				// A failed save is written to the console and shown as a lost connection. The
-				// user stays on the form with the entered values kept.
+				// PostAsJsonAsync tells the user of a failed save; what still reaches here is only
+				// written to the console. The user stays on the form with the entered values kept.
 				Console.WriteLine(ex.Message);
-				_snackbar.Add("Brak połączenia...", Severity.Error);
 			}
 
 			// Re-render after the save attempt, whether it succeeded or threw.

@@ -112,7 +112,6 @@ namespace jalvibex.Client.Pages.config
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
-                _snackbar.Add("Brak połączenia...", Severity.Error);
             }
             // Re-renders whether the save succeeded or threw, so the form reflects the current
             // state.

@@ -262,8 +262,7 @@ namespace jalvibex.Client.Pages.config
         {
             try
             {
-                // Failures during the post are written to the console and shown as a lost
-                // connection, and the user stays on the form.
+                // PostAsJsonAsync tells the user of a failed post, and the user stays on the form.
                 await PostAsJsonAsync<BranchDto>($"api/config/branch/{mModelId}",
                     mModel, $"/config/2/menu/2/company/{mModel.CompanyId}/menu/1/branch/{{ValueLong}}");
 
@@ -271,7 +270,6 @@ namespace jalvibex.Client.Pages.config
             catch (Exception e)
             {
                 Console.WriteLine(e.Message);
-                _snackbar.Add("Brak połączenia...", Severity.Error);
             }
            
 

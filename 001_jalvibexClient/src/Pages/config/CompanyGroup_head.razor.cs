@@ -151,9 +151,9 @@ namespace jalvibex.Client.Pages.config
             }
             catch (Exception ex)
             {
-                // Save errors are written to the console and shown as a lost connection.
+                // PostAsJsonAsync tells the user of a failed save; other errors are only written to
+                // the console.
                 Console.WriteLine(ex.Message);
-                _snackbar.Add("Brak połączenia...", Severity.Error);
             }
             StateHasChanged();
         }

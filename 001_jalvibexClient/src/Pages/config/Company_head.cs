@@ -211,10 +211,9 @@ namespace jalvibex.Client.Pages.config
             }
             catch (System.Exception e)
             {
-                // Failures are written to the console and shown as a lost connection; the
-                // re-render below still runs.
+                // PostAsJsonAsync tells the user of a failed save; other failures are only written
+                // to the console, and the re-render below still runs.
                 System.Console.WriteLine(e.Message);
-                _snackbar.Add("Brak połączenia...", Severity.Error);
             }
 
 

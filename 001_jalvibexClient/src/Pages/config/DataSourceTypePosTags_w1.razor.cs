@@ -182,9 +182,9 @@ public class BranchDataSourceTypePosTags_w1 : CpnBase
         }
         catch (Exception ex)
         {
-            // Errors are written to the console and shown as a lost connection.
+            // PostAsJsonAsync tells the user of a failed save; other errors are only written to
+            // the console.
             Console.WriteLine(ex.Message);
-            _snackbar.Add("Brak połączenia...", Severity.Error);
         } 
         StateHasChanged();
     }

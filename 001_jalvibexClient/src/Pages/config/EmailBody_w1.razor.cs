@@ -266,9 +266,9 @@ public class EmailBody_w1 : CpnBase
         }
         catch (Exception ex)
         {
-            // Errors go to the console and are shown to the user as a lost connection.
+            // PostAsJsonAsync tells the user of a failed save; other errors go only to the
+            // console.
             Console.WriteLine(ex.Message);
-            _snackbar.Add("Brak połączenia...", Severity.Error);
         }
         StateHasChanged();
     }

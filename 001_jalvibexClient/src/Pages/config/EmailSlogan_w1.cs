@@ -61,10 +61,9 @@ namespace jalvibex.Client.Pages.config;
             }
             catch (Exception ex)
             {                
-                // A failed save is written to the console and shown as a lost connection, and
-                // the form stays as it is.
+                // PostAsJsonAsync tells the user of a failed save; other errors are only written
+                // to the console, and the form stays as it is.
                 Console.WriteLine($"{ex.Message}");                
-                _snackbar.Add("Brak połączenia...", Severity.Error);
             }        
             StateHasChanged();          
         }

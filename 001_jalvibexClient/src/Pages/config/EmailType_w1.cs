@@ -60,10 +60,9 @@ namespace jalvibex.Client.Pages.config;
             }
             catch (Exception ex)
             {                
-                // Errors are logged to the console and shown as a lost connection, and
-                // StateHasChanged still runs.
+                // PostAsJsonAsync tells the user of a failed save; other errors are only logged to
+                // the console, and StateHasChanged still runs.
                 Console.WriteLine($"{ex.Message}");                
-                _snackbar.Add("Brak połączenia...", Severity.Error);
             }        
             StateHasChanged();          
         }

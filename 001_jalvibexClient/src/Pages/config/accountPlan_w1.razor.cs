@@ -215,7 +215,6 @@ public class AccountPlan_w1 : CpnBase {
     } catch (Exception ex) {
         // Obsłuż wyjątki
         Console.WriteLine(ex.Message);
-        _snackbar.Add("Brak połączenia...", Severity.Error);
     }
 
     // Poinformuj komponent, że stan komponentu uległ zmianie i należy go odświeżyć
